@@ -1,0 +1,8 @@
+namespace ObsaDex.ExtensibilityFramework
+{
+	public interface IAppContextProvider
+	{
+		T GetContext<T>()
+			where T : IAppContext;
+	}
+}

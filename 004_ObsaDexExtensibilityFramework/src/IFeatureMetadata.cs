@@ -1,0 +1,7 @@
+namespace ObsaDex.ExtensibilityFramework
+{
+	public interface IFeatureMetadata
+	{
+		string AppAPIVersion { get; }
+	}
+}

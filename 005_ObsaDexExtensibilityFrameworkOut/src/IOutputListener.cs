@@ -1,0 +1,7 @@
+namespace ObsaDex.ExtensibilityFramework.Outputs
+{
+    public interface IOutputListener
+    {
+        void ReportOutputProgress(int progress, int fileIndex);
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObsaDex.ExtensibilityFramework.Outputs
+{
+    public enum OutputResult
+    {
+        Succeeded,
+        Failed,
+        Cancelled
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObsaDex.ExtensibilityFramework.Outputs
+{
+    public class SeparatorOutputMenuItem : IOutputMenuItem
+    {
+        public SeparatorOutputMenuItem()
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace ObsaDex.CloudServices.Api.Apis.Assessment
+{
+    using System;
+
+    public class AssessmentNotFoundException : AssessmentApiException
+    {
+        public AssessmentNotFoundException()
+        {
+
+        }
+        public AssessmentNotFoundException(string message)
+            : base(message)
+        {
+
+        }
+        public AssessmentNotFoundException(string message, Exception inner) :
+            base(message, inner)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Net.Http;
+using RestSharp.Portable;
+using ObsaDex.CloudServices.Api.OAuth;
+using ObsaDex.CloudServices.Api.RestSharp;
+
+namespace ObsaDex.CloudServices.Api.Apis
+{
+    public abstract class BaseApi
+    {
+        protected IOauth2AccessTokenProvider _accessTokenProvider;
+        protected ApiConfig _config;
+        private readonly string _apiVersionPath;
+        private readonly bool _needsAuthentication;
+        private IRestClient _restClient;
+
+        protected BaseApi(IOauth2AccessTokenProvider accessTokenProvider, ApiConfig config, string apiVersionPath, bool needsAuth = true)
+        {
+            _accessTokenProvider = accessTokenProvider;
+            _config = config;
+            _apiVersionPath = apiVersionPath;
+            _needsAuthentication = needsAuth;
+        }
+
+        public virtual IRestClient RestClient
+        {
+            get
+            {
+                return _restClient ?? (_restClient = CreateDefaultRestClient());
+            }
+            set
+            {
+                if( value == null )
+                {
+                    throw new ArgumentNullException("value");
+                }
+
+                if( _restClient != null )
+                {
+                    throw new InvalidOperationException();
+                }
+
+                _restClient = value;
+            }
+        }
+
+        private IRestClient CreateDefaultRestClient()
+        {
+            IOauth2AccessTokenProvider accessTokenProvider = _needsAuthentication ? _accessTokenProvider : null;
+            IRestClient restClient = RestClientFactory.Create(BaseApiUrl, accessTokenProvider);
+            return restClient;
+        }
+
+        internal virtual IRestRequest CreateRequest(string resource, HttpMethod method)
+        {
+            var request = new RestRequest(resource, method);
+            return request;
+        }
+
+        internal virtual IRestRequest CreateRequest(string resource)
+        {
+            var request = this.CreateRequest(resource, HttpMethod.Get);
+            return request;
+        }
+
+        private string BaseApiUrl
+        {
+            get
+            {
+                var apiUrl = new Uri(new Uri(_config.BaseUrl), _apiVersionPath);
+
+                return apiUrl.AbsoluteUri;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace ObsaDex.CloudServices.Api.Apis.Presentation.Model
+{
+	[DataContract]
+	public class ProvisionUserResponse
+	{
+		[DataMember(Name = "obsaDexId")]
+		public string ObsaDexId { get; set; }
+	}
+}

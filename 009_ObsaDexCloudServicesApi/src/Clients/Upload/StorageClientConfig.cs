@@ -1,0 +1,8 @@
+namespace ObsaDex.CloudServices.Api.Clients.Upload
+{
+    public class StorageClientConfig
+    {
+        public IMultiplexingHint MultiplexingHint { get; set; }
+        public string SharedStorageId { get; set; }
+    }
+}

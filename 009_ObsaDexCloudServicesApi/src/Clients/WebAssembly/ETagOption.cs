@@ -1,0 +1,8 @@
+namespace ObsaDex.CloudServices.Api.Clients.WebAssembly
+{
+	public enum ETagOption
+	{
+		RejectIfChanged,
+		AlwaysUpdate
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObsaDex.CloudServices.Api.Clients.WebAssembly
+{
+	public enum PublishState
+	{
+		Unpublished,
+		Published,
+		Modified
+	}
+}

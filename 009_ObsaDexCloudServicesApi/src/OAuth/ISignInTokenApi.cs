@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace ObsaDex.CloudServices.Api.OAuth
+{
+	public interface ISignInTokenApi
+	{
+		Task<ObsaDexSignInToken> GetSignInTokenAsync();
+		Task<ObsaDexSignInToken> GetDomainRestrictedSigninTokenAsync();
+		Task<ObsaDexSignInToken> GetDomainRestrictedSigninTokenAsync( string sessionAuthorizationRestriction );
+	}
+}

@@ -1,0 +1,12 @@
+namespace RecorderUI
+{
+    using System.Windows.Controls;
+
+    public partial class Spinner : UserControl
+    {
+        public Spinner()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

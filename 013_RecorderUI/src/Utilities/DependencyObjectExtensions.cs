@@ -1,0 +1,12 @@
+namespace RecorderUI.Utilities
+{
+    using System.Windows;
+
+    public static class DependencyObjectExtensions
+    {
+        public static T GetValue<T>(this DependencyObject obj, DependencyProperty dp)
+        {
+            return (T)obj.GetValue(dp);
+        }
+    }
+}
