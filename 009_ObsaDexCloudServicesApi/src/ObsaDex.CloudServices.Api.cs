@@ -15,7 +15,6 @@ using ObsaDex.CloudServices.Api.Apis.WebAssembly;
 
 using Newtonsoft.Json;
 
-using ObsaDex.CloudServices.Api.Dtos.Response;
 using System.Net.Http;
 using ObsaDex.CloudServices.Api.OAuth;
 

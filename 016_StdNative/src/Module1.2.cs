@@ -34,8 +34,8 @@ internal unsafe partial class Module1
     }
     internal static unsafe string ReadAtlStringObject(ATL.AtlStringSource* _from_obj)
     {
-        var _count = (ulong)GetAtlStringLength(((ATL.AtlStringBuffer*)_from_obj));
-        var _src = GetAtlStringBuffer(((ATL.AtlStringBuffer*)_from_obj));
+        var _count = (ulong)GetAtlStringLength(_from_obj);
+        var _src = GetAtlStringBuffer(_from_obj);
         if (_count > 0x7fffffff)
         {
             throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
@@ -109,7 +109,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe void ReleaseDetailsHandle(MsclrSupport.interop.details.MarshalContext* self)
     {
-        FreeMarshalBuffer((sbyte*)((*(long*)self)));
+        FreeNativeMemory((sbyte*)((*(long*)self)));
         return;
     }
     internal static unsafe MsclrSupport.interop.details.MarshalContext* AllocateDetailsHandle(MsclrSupport.interop.details.MarshalContext* self, ulong _size)
@@ -123,7 +123,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.HandleHolder* CopyAboutDialogHandle(MsclrSupport.HandleHolder* self, SnagitCommonDotNet.About.IAboutDialog _right)
     {
-        SetAboutDialogHandle(self, _right);
+        ReplaceAboutDialog(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.HandleHolder* WriteAboutDialogHandle(MsclrSupport.HandleHolder* self, SnagitCommonDotNet.About.IAboutDialog _ptr)
@@ -138,7 +138,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.StringPinHolder* CopyOutputManagerInteropHandle(MsclrSupport.StringPinHolder* self, SnagitCommonDotNet.Outputs.IOutputManagerInterop _right)
     {
-        SetOutputManagerInteropHandle(self, _right);
+        ReplaceOutputManager(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.StringPinHolder* WriteOutputManagerInteropHandle(MsclrSupport.StringPinHolder* self, SnagitCommonDotNet.Outputs.IOutputManagerInterop _ptr)
@@ -153,7 +153,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.SafeHandleHolder* CopyOutputIdProviderHandle(MsclrSupport.SafeHandleHolder* self, SnagitCommonDotNet.Outputs.IOutputIdProvider _right)
     {
-        SetOutputIdProviderHandle(self, _right);
+        ReplaceOutputIdProvider(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.SafeHandleHolder* WriteOutputIdProviderHandle(MsclrSupport.SafeHandleHolder* self, SnagitCommonDotNet.Outputs.IOutputIdProvider _ptr)
@@ -168,7 +168,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.TrackingHandleHolder* CopySharingStateHandle(MsclrSupport.TrackingHandleHolder* self, SnagitCommonDotNet.Outputs.ISharingStateInterop _right)
     {
-        SetSharingStateHandle(self, _right);
+        ReplaceSharingState(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.TrackingHandleHolder* WriteSharingStateHandle(MsclrSupport.TrackingHandleHolder* self, SnagitCommonDotNet.Outputs.ISharingStateInterop _ptr)
@@ -183,7 +183,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.DelegateHolder* CopyOutputterHandle(MsclrSupport.DelegateHolder* self, SnagitCommonDotNet.Outputs.IOutputterInterop _right)
     {
-        SetOutputterHandle(self, _right);
+        ReplaceOutputter(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.DelegateHolder* WriteOutputterHandle(MsclrSupport.DelegateHolder* self, SnagitCommonDotNet.Outputs.IOutputterInterop _ptr)
@@ -198,7 +198,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ArrayPinHolder* CopyOutputInstallerHandle(MsclrSupport.ArrayPinHolder* self, SnagitCommonDotNet.Outputs.IOutputInstallerInterop _right)
     {
-        SetOutputInstallerHandle(self, _right);
+        ReplaceOutputInstaller(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.ArrayPinHolder* WriteOutputInstallerHandle(MsclrSupport.ArrayPinHolder* self, SnagitCommonDotNet.Outputs.IOutputInstallerInterop _ptr)
@@ -213,7 +213,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.BoxHolder* CopyDotNetAppUtilsHandle(MsclrSupport.BoxHolder* self, SnagitCommonDotNet.Utilities.IDotNetAppUtils _right)
     {
-        SetDotNetAppUtilsHandle(self, _right);
+        ReplaceDotNetAppUtils(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.BoxHolder* WriteDotNetAppUtilsHandle(MsclrSupport.BoxHolder* self, SnagitCommonDotNet.Utilities.IDotNetAppUtils _ptr)
@@ -228,7 +228,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ConstrainedHolder* CopyWindowUtilHandle(MsclrSupport.ConstrainedHolder* self, SnagitCommonDotNet.Utilities.IWindowUtil _right)
     {
-        SetWindowUtilHandle(self, _right);
+        ReplaceWindowUtil(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.ConstrainedHolder* WriteWindowUtilHandle(MsclrSupport.ConstrainedHolder* self, SnagitCommonDotNet.Utilities.IWindowUtil _ptr)
@@ -243,7 +243,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.PinHolder* CopyFeatureSwitchHandle(MsclrSupport.PinHolder* self, SnagitCommonDotNet.FeatureSwitch.IFeatureSwitch _right)
     {
-        SetFeatureSwitchHandle(self, _right);
+        ReplaceFeatureSwitch(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.PinHolder* WriteFeatureSwitchHandle(MsclrSupport.PinHolder* self, SnagitCommonDotNet.FeatureSwitch.IFeatureSwitch _ptr)
@@ -258,7 +258,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ObjectHolder* CopyRegistryConfigHandle(MsclrSupport.ObjectHolder* self, SnagitCommonDotNet.Registry.IRegistryConfig _right)
     {
-        SetRegistryConfigHandle(self, _right);
+        ReplaceRegistryConfig(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.ObjectHolder* WriteRegistryConfigHandle(MsclrSupport.ObjectHolder* self, SnagitCommonDotNet.Registry.IRegistryConfig _ptr)
@@ -273,7 +273,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ReferenceHolder* CopyShareHistoryHandle(MsclrSupport.ReferenceHolder* self, SnagitCommonDotNet.ShareHistory.IShareHistoryInterop _right)
     {
-        SetShareHistoryHandle(self, _right);
+        ReplaceShareHistory(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.ReferenceHolder* WriteShareHistoryHandle(MsclrSupport.ReferenceHolder* self, SnagitCommonDotNet.ShareHistory.IShareHistoryInterop _ptr)
@@ -288,7 +288,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.InteriorPtrHolder* CopyToasterHandle(MsclrSupport.InteriorPtrHolder* self, SnagitCommonDotNet.IToasterInterop _right)
     {
-        SetToasterHandle(self, _right);
+        ReplaceToaster(self, _right);
         return self;
     }
     internal static unsafe MsclrSupport.InteriorPtrHolder* WriteToasterHandle(MsclrSupport.InteriorPtrHolder* self, SnagitCommonDotNet.IToasterInterop _ptr)
@@ -387,7 +387,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.HandleHolder* AssignAboutDialogHandle(MsclrSupport.HandleHolder* self, SnagitCommonDotNet.About.IAboutDialog _right)
     {
-        SetAboutDialogHandle(self, _right);
+        ReplaceAboutDialog(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -420,7 +420,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.StringPinHolder* AssignOutputManagerInteropHandle(MsclrSupport.StringPinHolder* self, SnagitCommonDotNet.Outputs.IOutputManagerInterop _right)
     {
-        SetOutputManagerInteropHandle(self, _right);
+        ReplaceOutputManager(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -453,7 +453,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.SafeHandleHolder* AssignOutputIdProviderHandle(MsclrSupport.SafeHandleHolder* self, SnagitCommonDotNet.Outputs.IOutputIdProvider _right)
     {
-        SetOutputIdProviderHandle(self, _right);
+        ReplaceOutputIdProvider(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -486,7 +486,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.TrackingHandleHolder* AssignSharingStateHandle(MsclrSupport.TrackingHandleHolder* self, SnagitCommonDotNet.Outputs.ISharingStateInterop _right)
     {
-        SetSharingStateHandle(self, _right);
+        ReplaceSharingState(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -519,7 +519,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.DelegateHolder* AssignOutputterHandle(MsclrSupport.DelegateHolder* self, SnagitCommonDotNet.Outputs.IOutputterInterop _right)
     {
-        SetOutputterHandle(self, _right);
+        ReplaceOutputter(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -552,7 +552,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ArrayPinHolder* AssignOutputInstallerHandle(MsclrSupport.ArrayPinHolder* self, SnagitCommonDotNet.Outputs.IOutputInstallerInterop _right)
     {
-        SetOutputInstallerHandle(self, _right);
+        ReplaceOutputInstaller(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -585,7 +585,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.BoxHolder* AssignDotNetAppUtilsHandle(MsclrSupport.BoxHolder* self, SnagitCommonDotNet.Utilities.IDotNetAppUtils _right)
     {
-        SetDotNetAppUtilsHandle(self, _right);
+        ReplaceDotNetAppUtils(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -618,7 +618,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ConstrainedHolder* AssignWindowUtilHandle(MsclrSupport.ConstrainedHolder* self, SnagitCommonDotNet.Utilities.IWindowUtil _right)
     {
-        SetWindowUtilHandle(self, _right);
+        ReplaceWindowUtil(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]
@@ -651,7 +651,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.PinHolder* AssignFeatureSwitchHandle(MsclrSupport.PinHolder* self, SnagitCommonDotNet.FeatureSwitch.IFeatureSwitch _right)
     {
-        SetFeatureSwitchHandle(self, _right);
+        ReplaceFeatureSwitch(self, _right);
         return self;
     }
     [System.Security.SecuritySafeCritical]

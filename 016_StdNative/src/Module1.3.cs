@@ -520,46 +520,90 @@ internal partial class Module1
 
     internal static unsafe void ReleaseTrackerbirdController(GeneratedClasses.TrackerbirdControllerReleaser* releaser, GeneratedClasses.ITrackerbirdController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseProgramOutputManagerController(GeneratedClasses.ProgramOutputManagerControllerReleaser* releaser, GeneratedClasses.IProgramOutputManagerController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseFeatureSwitchController(GeneratedClasses.FeatureSwitchControllerReleaser* releaser, GeneratedClasses.IFeatureSwitchController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseIdentityController(GeneratedClasses.IdentityControllerReleaser* releaser, GeneratedClasses.IIdentityController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseAppUtilsController(GeneratedClasses.AppUtilsControllerReleaser* releaser, GeneratedClasses.IAppUtilsController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseIpcNotifyController(GeneratedClasses.IpcNotifyControllerReleaser* releaser, GeneratedClasses.IIPCNotifyController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseRedirect(GeneratedClasses.RedirectReleaser* releaser, GeneratedClasses.IRedirect* redirect)
     {
+        if (redirect != null)
+        {
+            ReleaseNativeInterface(redirect);
+        }
     }
 
     internal static unsafe void ReleaseOutputController(GeneratedClasses.OutputControllerReleaser* releaser, GeneratedClasses.IOutputController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseImportController(GeneratedClasses.ImportControllerReleaser* releaser, GeneratedClasses.IImportController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void ReleaseBuiltInOutputHandler(GeneratedClasses.BuiltInOutputHandlerReleaser* releaser, GeneratedClasses.IBuiltInOutputHandler* handler)
     {
+        if (handler != null)
+        {
+            ReleaseNativeInterface(handler);
+        }
     }
 
     internal static unsafe void ReleaseAboutDialogController(GeneratedClasses.AboutDialogControllerReleaser* releaser, GeneratedClasses.IAboutDialogController* controller)
     {
+        if (controller != null)
+        {
+            ReleaseNativeInterface(controller);
+        }
     }
 
     internal static unsafe void DestroyNeWrapper(StdNative.LinkPointerK* pointer)

@@ -178,7 +178,7 @@ internal unsafe partial class Module1
 
     internal static unsafe bool OperatorEqualFg(StdNative.fg* _Left, StdNative.fg* _Right) { return false; }
 
-    internal static unsafe ATL.AtlStringSource* EmplaceNodeAt(StdNative.ez* self, ATL.AtlStringSource* _First, ATL.AtlStringSource* _Last, ATL.AtlStringSource* _Ptr) { return gwx(_First, _Last, _Ptr, (StdNative.fg*)self); }
+    internal static unsafe ATL.AtlStringSource* EmplaceNodeAt(StdNative.ez* self, ATL.AtlStringSource* _First, ATL.AtlStringSource* _Last, ATL.AtlStringSource* _Ptr) { return MoveSlotsUninitialized(_First, _Last, _Ptr, (StdNative.fg*)self); }
 
     internal static unsafe ATL.AtlStringSource* EmplaceNodeRangeAt(StdNative.ez* self, StdNative.ev _First, StdNative.ev _Last, ATL.AtlStringSource* _Ptr) { return gxa(_First, _Last, _Ptr, (StdNative.fg*)self); }
 
@@ -186,7 +186,7 @@ internal unsafe partial class Module1
 
     internal static unsafe bool OperatorEqualFn(StdNative.fn* _Left, StdNative.fn* _Right) { return false; }
 
-    internal static unsafe StdNative.fp* EmplaceFpAt(StdNative.fb* self, StdNative.fp* _First, StdNative.fp* _Last, StdNative.fp* _Ptr) { return gxl(_First, _Last, _Ptr, (StdNative.fn*)self); }
+    internal static unsafe StdNative.fp* EmplaceFpAt(StdNative.fb* self, StdNative.fp* _First, StdNative.fp* _Last, StdNative.fp* _Ptr) { return MoveBlocksUninitialized(_First, _Last, _Ptr, (StdNative.fn*)self); }
 
     internal static unsafe StdNative.fp* EmplaceExAt(StdNative.fb* self, StdNative.ex _First, StdNative.ex _Last, StdNative.fp* _Ptr) { return gxo(_First, _Last, _Ptr, (StdNative.fn*)self); }
 
@@ -312,9 +312,9 @@ internal unsafe partial class Module1
 
     internal static unsafe GeneratedClasses.CEffectColorReplacement** ForwardColorReplacementPointer(GeneratedClasses.CEffectColorReplacement** _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructNodeRangeGuarded(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { jsg(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructNodeRangeGuarded(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
 
-    internal static unsafe void ConstructNodeRangeGuardedCopy(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { jsg(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructNodeRangeGuardedCopy(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
 
     internal static unsafe void DestroyFxNode(StdNative.fx* self, ATL.AtlStringSource* _Ptr) { jsi(_Ptr); }
 
@@ -322,19 +322,19 @@ internal unsafe partial class Module1
 
     internal static unsafe ATL.AtlStringSource* ForwardNodeArg(ATL.AtlStringSource* _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructFxNodeGuarded(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { jsg(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeGuarded(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
 
     internal static unsafe ATL.AtlStringSource* ForwardNodeRef(ATL.AtlStringSource* _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructFxNodeGuardedCopy(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { jsg(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeGuardedCopy(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
 
     internal static unsafe StdNative.fp* ForwardFpArg(StdNative.fp* _Arg) { return _Arg; }
 
     internal static unsafe StdNative.fp* ForwardFpRef(StdNative.fp* _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructFxNodeRangeGuarded(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { jsg(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeRangeGuarded(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
 
-    internal static unsafe void ConstructFxNodeRangeGuardedCopy(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { jsg(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeRangeGuardedCopy(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
 
     internal static unsafe void ResetContainerBase(StdNative._Container_base0* self) { }
 

@@ -451,7 +451,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static ProgramOutputSettings ToManagedProgramOutputSettings(GeneratedClasses.CProgramOutputSettings* source)
@@ -462,7 +462,7 @@ internal partial class Module1
         }
 
         ProgramOutputSettings target = new ProgramOutputSettings();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -510,7 +510,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsPerspectiveShear* ToNativeEffectSettingsPerspectiveShear(EffectSettingsPerspectiveShear source)
@@ -545,7 +545,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsPerspectiveShear ToManagedEffectSettingsPerspectiveShear(GeneratedClasses.CEffectSettingsPerspectiveShear* source)
@@ -556,7 +556,7 @@ internal partial class Module1
         }
 
         EffectSettingsPerspectiveShear target = new EffectSettingsPerspectiveShear();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -592,7 +592,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsSpotlightMagnify ToManagedEffectSettingsSpotlightMagnify(GeneratedClasses.CEffectSettingsSpotlightMagnify* source)
@@ -603,7 +603,7 @@ internal partial class Module1
         }
 
         EffectSettingsSpotlightMagnify target = new EffectSettingsSpotlightMagnify();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -638,7 +638,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static InteropColor ToManagedInteropColor(GeneratedClasses.CInteropColor* source)
@@ -649,7 +649,7 @@ internal partial class Module1
         }
 
         InteropColor target = new InteropColor();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsBorder* ToNativeEffectSettingsBorder(EffectSettingsBorder source)
@@ -683,7 +683,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsBorder ToManagedEffectSettingsBorder(GeneratedClasses.CEffectSettingsBorder* source)
@@ -694,7 +694,7 @@ internal partial class Module1
         }
 
         EffectSettingsBorder target = new EffectSettingsBorder();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsCaption* ToNativeEffectSettingsCaption(EffectSettingsCaption source)
@@ -728,7 +728,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsCaption ToManagedEffectSettingsCaption(GeneratedClasses.CEffectSettingsCaption* source)
@@ -739,7 +739,7 @@ internal partial class Module1
         }
 
         EffectSettingsCaption target = new EffectSettingsCaption();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -774,7 +774,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static CaptionOptions ToManagedCaptionOptions(GeneratedClasses.CCaptionOptions* source)
@@ -785,7 +785,7 @@ internal partial class Module1
         }
 
         CaptionOptions target = new CaptionOptions();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -821,7 +821,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsColorAdjustment ToManagedEffectSettingsColorAdjustment(GeneratedClasses.CEffectSettingsColorAdjustment* source)
@@ -832,7 +832,7 @@ internal partial class Module1
         }
 
         EffectSettingsColorAdjustment target = new EffectSettingsColorAdjustment();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -868,7 +868,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsColorReplacement ToManagedEffectSettingsColorReplacement(GeneratedClasses.CEffectSettingsColorReplacement* source)
@@ -879,7 +879,7 @@ internal partial class Module1
         }
 
         EffectSettingsColorReplacement target = new EffectSettingsColorReplacement();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectColorReplacement* ToNativeEffectColorReplacement(EffectColorReplacement source)
@@ -913,7 +913,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectColorReplacement ToManagedEffectColorReplacement(GeneratedClasses.CEffectColorReplacement* source)
@@ -924,7 +924,7 @@ internal partial class Module1
         }
 
         EffectColorReplacement target = new EffectColorReplacement();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
 
@@ -959,7 +959,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsEdge ToManagedEffectSettingsEdge(GeneratedClasses.CEffectSettingsEdge* source)
@@ -970,7 +970,7 @@ internal partial class Module1
         }
 
         EffectSettingsEdge target = new EffectSettingsEdge();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsFilter* ToNativeEffectSettingsFilter(EffectSettingsFilter source)
@@ -1004,7 +1004,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsRotation* ToNativeEffectSettingsRotation(EffectSettingsRotation source)
@@ -1038,7 +1038,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsScale* ToNativeEffectSettingsScale(EffectSettingsScale source)
@@ -1072,7 +1072,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsScale ToManagedEffectSettingsScale(GeneratedClasses.CEffectSettingsScale* source)
@@ -1083,7 +1083,7 @@ internal partial class Module1
         }
 
         EffectSettingsScale target = new EffectSettingsScale();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsShadow* ToNativeEffectSettingsShadow(EffectSettingsShadow source)
@@ -1117,7 +1117,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsShadow ToManagedEffectSettingsShadow(GeneratedClasses.CEffectSettingsShadow* source)
@@ -1128,7 +1128,7 @@ internal partial class Module1
         }
 
         EffectSettingsShadow target = new EffectSettingsShadow();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsTrim* ToNativeEffectSettingsTrim(EffectSettingsTrim source)
@@ -1162,7 +1162,7 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 
     internal unsafe static EffectSettingsTrim ToManagedEffectSettingsTrim(GeneratedClasses.CEffectSettingsTrim* source)
@@ -1173,7 +1173,7 @@ internal partial class Module1
         }
 
         EffectSettingsTrim target = new EffectSettingsTrim();
-        return hve(source, target);
+        return CopyToManaged(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsWatermark* ToNativeEffectSettingsWatermark(EffectSettingsWatermark source)
@@ -1207,6 +1207,6 @@ internal partial class Module1
             }
             throw;
         }
-        return hvc(source, tmp);
+        return CopyToNative(source, tmp);
     }
 }

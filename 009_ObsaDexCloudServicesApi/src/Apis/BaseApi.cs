@@ -14,12 +14,12 @@ namespace ObsaDex.CloudServices.Api.Apis
         private readonly bool _needsAuthentication;
         private IRestClient _restClient;
 
-        protected BaseApi(IOauth2AccessTokenProvider accessTokenProvider, ApiConfig config, string apiVersionPath, bool needsAuth = true)
+        protected BaseApi(IOauth2AccessTokenProvider accessTokenProvider, ApiConfig apiConfig, string apiPath, bool mustBeAuthenticated = true)
         {
             _accessTokenProvider = accessTokenProvider;
-            _config = config;
-            _apiVersionPath = apiVersionPath;
-            _needsAuthentication = needsAuth;
+            _config = apiConfig;
+            _apiVersionPath = apiPath;
+            _needsAuthentication = mustBeAuthenticated;
         }
 
         public virtual IRestClient RestClient

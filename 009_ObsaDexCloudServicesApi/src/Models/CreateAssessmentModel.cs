@@ -1,6 +1,6 @@
 namespace ObsaDex.CloudServices.Api.Models
 {
-	public class CreateAssessmentModel
+	public partial class CreateAssessmentModel
 	{
 		public string StorageMediaId { get; set; }
 		public string Title { get; set; }

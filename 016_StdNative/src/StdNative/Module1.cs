@@ -21,7 +21,7 @@ namespace StdNative
         [SpecialName]
         public static unsafe void ReleaseNative(NativeBlock2* block)
         {
-            Module1.DestroyCallbackHolder((NativeCallbackVoidVoidHolder*)block);
+            Module1.DestroyNativeCallbackVoidVoidHolder((NativeCallbackVoidVoidHolder*)block);
         }
     }
 

@@ -25,7 +25,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Assessment
         public AssessmentApi(IOauth2AccessTokenProvider accessTokenProvider, string baseUrl)
         {
             _accessTokenProvider = accessTokenProvider;
-            _restClient = RestClientFactory.Create(baseUrl + _apiVersionPath, accessTokenProvider);
+            _restClient = (RestClient)RestClientFactory.Create(baseUrl + _apiVersionPath, accessTokenProvider);
             var deserializer = new NewtonSoftJsonDeserializer();
             _restClient.AddHandler("application/json", deserializer);
             _restClient.AddHandler("text/json", deserializer);

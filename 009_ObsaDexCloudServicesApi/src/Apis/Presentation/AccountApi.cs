@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 using ObsaDex.CloudServices.Api.Apis.Presentation.Model;
-using ObsaDex.CloudServices.Api.Extensions.RestSharp;
+using RestSharp.Portable;
 using ObsaDex.CloudServices.Api.OAuth;
 using ObsaDex.CloudServices.Api.RestSharp;
 

@@ -15,7 +15,6 @@ using RestSharp.Portable.Serializers;
 
 using ObsaDex.CloudServices.Api.Apis.Errors;
 using ObsaDex.CloudServices.Api.Apis.Upload;
-using ObsaDex.CloudServices.Api.Extensions.RestSharp;
 using ObsaDex.CloudServices.Api.OAuth;
 using ObsaDex.CloudServices.Api.RestSharp;
 using ObsaDex.CloudServices.Api.SystemExtensions;

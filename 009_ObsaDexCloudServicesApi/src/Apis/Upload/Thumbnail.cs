@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Threading.Tasks;
 using RestSharp.Portable;
 using ObsaDex.CloudServices.Api.RestSharp;

@@ -78,8 +78,8 @@ namespace ObsaDex.CloudServices.Api.Clients.Account
                 }
             };
 
-            var defaultProfileTask = defaultProfileThatSometimesFails.ContinueAndPropagateExceptions(parseThisIfItWorked: defaultProfile => ParseResultAndGetUser(obsaDexId, defaultProfile),
-                extraWorkOnlyIfOriginalTaskFailed: eatExceptionIfNotFoundOrUnauthorized);
+            var defaultProfileTask = defaultProfileThatSometimesFails.ContinueAndPropagateExceptions(continuationFunc: defaultProfile => ParseResultAndGetUser(obsaDexId, defaultProfile),
+                handleExceptionTask: eatExceptionIfNotFoundOrUnauthorized);
 
             return defaultProfileTask;
         }

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using ObsaDex.CloudServices.Api.Apis;
 using ObsaDex.CloudServices.Api.Apis.Presentation;
 using ObsaDex.CloudServices.Api.Apis.Presentation.Model;
-using ObsaDex.CloudServices.Api.Apis.Presentation.Models.Upload;
 using ObsaDex.CloudServices.Api.Clients.Upload;
 using ObsaDex.CloudServices.Api.Models;
 using ObsaDex.CloudServices.Api.OAuth;

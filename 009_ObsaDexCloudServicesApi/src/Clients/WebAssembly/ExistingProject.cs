@@ -66,7 +66,7 @@ namespace ObsaDex.CloudServices.Api.Clients.WebAssembly
 			{
 				return _webAssemblyApi.UpdateProjectAsync(ProjectId, ToUpdateRequest());
 			}
-			if (etagOption == ETagOption.MatchingEtagOnly)
+			if (etagOption == ETagOption.RejectIfChanged)
 			{
 				return _webAssemblyApi.UpdateProjectAsync(ProjectId, _eTag, ToUpdateRequest());
 			}

@@ -11,6 +11,15 @@ namespace SnagitCommon.CloudUploader.Interop
         private unsafe StdNative.NativeBlock* _nativeCallbackVoidWstringInt;
         private unsafe StdNative.NativeBlock2* _nativeCallbackVoidVoid;
 
+        // The native side hands on its callbacks; the wrapper owns them from here on.
+        public unsafe NativeCallbackWrapper(StdNative.NativeBlock2* nativeCallbackVoidVoid, StdNative.NativeCallbackVoidWstring* nativeCallbackVoidWstring, StdNative.NativeCallbackVoidWstringWstring* nativeCallbackVoidWstringWstring, StdNative.NativeBlock* nativeCallbackVoidWstringInt)
+        {
+            this._nativeCallbackVoidVoid = nativeCallbackVoidVoid;
+            this._nativeCallbackVoidWstring = nativeCallbackVoidWstring;
+            this._nativeCallbackVoidWstringWstring = nativeCallbackVoidWstringWstring;
+            this._nativeCallbackVoidWstringInt = nativeCallbackVoidWstringInt;
+        }
+
         #region Private Methods
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.I1)] bool disposing)

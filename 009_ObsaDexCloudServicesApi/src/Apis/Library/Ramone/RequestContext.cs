@@ -1,0 +1,6 @@
+namespace ObsaDex.CloudServices.Api.Apis.Library.Ramone
+{
+    public class RequestContext
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ObsaDex.CloudServices.Api.Models
+{
+    public class ObsaDexIdentity
+    {
+    }
+}

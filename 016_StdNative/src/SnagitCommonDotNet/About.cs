@@ -1,0 +1,10 @@
+namespace SnagitCommonDotNet.About
+{
+    public interface IAboutDialog
+    {
+    }
+
+    public interface IAboutDialogController
+    {
+    }
+}

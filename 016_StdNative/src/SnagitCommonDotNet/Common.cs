@@ -1,0 +1,18 @@
+using System;
+
+namespace SnagitCommonDotNet
+{
+    public interface IToasterInterop
+    {
+    }
+
+    public class ScreencastInfoDialog
+    {
+        public event EventHandler SignInClicked;
+
+        public void SignIn()
+        {
+            SignInClicked?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace SnagitCommonDotNet.FeatureSwitch
+{
+    public interface IFeatureSwitch
+    {
+    }
+
+    public interface IFeatureSwitchController
+    {
+    }
+
+    public interface IIdentityController
+    {
+    }
+}

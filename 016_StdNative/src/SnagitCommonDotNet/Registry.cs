@@ -1,0 +1,6 @@
+namespace SnagitCommonDotNet.Registry
+{
+    public interface IRegistryConfig
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SnagitCommonDotNet.ShareHistory
+{
+    public interface IShareHistoryInterop
+    {
+    }
+}

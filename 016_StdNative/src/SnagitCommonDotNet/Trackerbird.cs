@@ -1,0 +1,6 @@
+namespace SnagitCommonDotNet.Trackerbird
+{
+    public interface ITrackerbirdController
+    {
+    }
+}

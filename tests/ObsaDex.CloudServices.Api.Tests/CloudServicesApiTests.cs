@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using ObsaDex.CloudServices.Api.Apis;
+using ObsaDex.CloudServices.Api.Apis.Errors;
+using ObsaDex.CloudServices.Api.Apis.Library;
+using ObsaDex.CloudServices.Api.Apis.Library.Ramone;
+using ObsaDex.CloudServices.Api.Apis.Presentation;
+using ObsaDex.CloudServices.Api.Apis.Upload;
+using ObsaDex.CloudServices.Api.Clients.Presentation;
+using ObsaDex.CloudServices.Api.OAuth;
+using ObsaDex.CloudServices.Api.RestSharp;
+using ObsaDex.CloudServices.Api.SystemWrapper;
+using RestSharp.Portable;
+using StandInServer;
+using Xunit;
+
+namespace ObsaDex.CloudServices.Api.Tests
+{
+	public class CloudServicesApiTests
+	{
+		private const string ClientId = "stand-in-client";
+		private const string ClientSecret = "stand-in-secret";
+
+		private static AccessTokenRequestConfig Config(Server server, string secret = ClientSecret) =>
+			new AccessTokenRequestConfig(ClientId, secret, server.BaseUrl.TrimEnd('/'), new Uri("http://127.0.0.1/callback"), new[] { ApiScopes.StsDefaultScope });
+
+		[Fact]
+		public async Task RestClientSendsTokenAndUserAgentReadsJsonAndSendsPutAndPatchFormFieldsInTheBody()
+		{
+			using (var server = Server.Start())
+			using (var capture = new Capture(200, "{\"answer\":\"ok\"}"))
+			{
+				var provider = new ClientCredentialAccessTokenProvider(Config(server));
+				var client = RestClientFactory.Create(capture.Url + "api/v1", provider);
+				foreach (var method in new[] { HttpMethod.Put, new HttpMethod("PATCH"), HttpMethod.Get })
+				{
+					var request = new RestRequest("files/{id}", method);
+					request.AddUrlSegment("id", "a b");
+					request.AddParameter("chunkIndex", 3);
+					var response = await client.ExecuteAsync<Dictionary<string, string>>(request);
+
+					Assert.Equal("ok", response.Data["answer"]);
+					var seen = capture.Requests.Last();
+					Assert.Equal(method.Method, seen.Method);
+					Assert.Equal("Bearer " + (await provider.GetAccessTokenAsync()).AccessToken, seen.Headers["Authorization"]);
+					Assert.StartsWith("ObsaDex.CloudServices.Api, Version=", seen.Headers["User-Agent"]);
+					Assert.EndsWith(") - " + ClientId, seen.Headers["User-Agent"]);
+					Assert.Equal(method == HttpMethod.Get ? "/api/v1/files/a%20b?chunkIndex=3" : "/api/v1/files/a%20b", seen.RawUrl);
+					Assert.Equal(method == HttpMethod.Get ? "" : "chunkIndex=3", seen.Body);
+				}
+			}
+		}
+
+		[Fact]
+		public async Task StorageChunkUploadSendsItsIndexAsAFormFieldOfThePut()
+		{
+			using (var capture = new Capture(204, ""))
+			{
+				var storage = new ObsaDexStorageApi(null, capture.Url);
+				await storage.UploadFileChunkAsync("file1", 5, new MemoryStreamWrap(new byte[] { 65, 66, 67 }), 3);
+
+				var seen = capture.Requests.Single();
+				Assert.Equal("PUT /v6/files/file1", seen.Method + " " + seen.RawUrl);
+				Assert.StartsWith("multipart/form-data", seen.Headers["Content-Type"]);
+				Assert.Matches("name=\"?chunkIndex\"?\\s+5\\s", seen.Body);
+				Assert.Matches("filename=\"?chunkData\"?[^\\n]*\\n(.+\\n)*\\s*ABC", seen.Body);
+			}
+		}
+
+		[Theory]
+		[InlineData("password")]
+		[InlineData("authorization_code")]
+		[InlineData("signin_token")]
+		[InlineData("client_credentials")]
+		public async Task TokenProviderObtainsReusesAndRenewsItsToken(string grant)
+		{
+			using (var server = Server.Start())
+			{
+				var sts = server.Service<StandInServer.CloudServices>();
+				var user = sts.AddUser("ann@example.com", "pw");
+				var config = Config(server);
+				IOauth2AccessTokenProvider provider;
+				switch (grant)
+				{
+					case "password":
+						provider = new ResourceOwnerPasswordCredentialAccessTokenProvider(config, user.Email, "pw");
+						break;
+					case "authorization_code":
+						provider = new SimpleAccessTokenProvider(sts.IssueAuthorizationCode(user, config.RedirectUri.AbsoluteUri), config);
+						break;
+					case "signin_token":
+						var signedIn = new ResourceOwnerPasswordCredentialAccessTokenProvider(config, user.Email, "pw");
+						var signInToken = await new SignInTokenApi(signedIn, config.StsBaseUrl).GetSignInTokenAsync();
+						sts.TokenRequests.Clear();
+						provider = new SignInTokenCredentialTokenProvider(signInToken.Token, config);
+						break;
+					default:
+						provider = new ClientCredentialAccessTokenProvider(config, user.ObsaDexId);
+						break;
+				}
+
+				var first = await provider.GetAccessTokenAsync();
+				Assert.Same(first, await provider.GetAccessTokenAsync());
+				Assert.Equal(user.ObsaDexId, first.ObsadexId);
+				Assert.Equal(new[] { grant }, sts.TokenRequests);
+
+				first.CreationTime = DateTime.Now.AddSeconds(-first.ExpiresIn - 1);
+				var renewed = await provider.GetAccessTokenAsync();
+				Assert.Equal(new[] { grant, "refresh_token" }, sts.TokenRequests);
+				Assert.Equal(user.ObsaDexId, renewed.ObsadexId);
+				Assert.True(await TokenValidator.IsValid(renewed.AccessToken, config));
+				Assert.False(await TokenValidator.IsValid(first.AccessToken, config));
+			}
+		}
+
+		[Fact]
+		public async Task StsRefusalsBecomeTheExceptionsTheCallersCatch()
+		{
+			using (var server = Server.Start())
+			{
+				var sts = server.Service<StandInServer.CloudServices>();
+				var user = sts.AddUser("bob@example.com", "right");
+				var config = Config(server);
+
+				await Assert.ThrowsAsync<InvalidCredentialsException>(() =>
+					new ResourceOwnerPasswordCredentialAccessTokenProvider(config, user.Email, "wrong").GetAccessTokenAsync());
+				await Assert.ThrowsAsync<UnauthorizedException>(() =>
+					new ClientCredentialAccessTokenProvider(Config(server, "bad secret")).GetAccessTokenAsync());
+
+				var code = sts.IssueAuthorizationCode(user, config.RedirectUri.AbsoluteUri);
+				await new SimpleAccessTokenProvider(code, config).GetAccessTokenAsync();
+				await Assert.ThrowsAsync<InvalidCredentialsException>(() => new SimpleAccessTokenProvider(code, config).GetAccessTokenAsync());
+
+				var clientOnly = new ClientCredentialAccessTokenProvider(config);
+				await Assert.ThrowsAsync<UnauthorizedException>(() => new SignInTokenApi(clientOnly, config.StsBaseUrl).GetSignInTokenAsync());
+
+				var presentation = new PresentationClient(new PresentationConfig(server.BaseUrl, server.BaseUrl, ClientId, ClientSecret,
+					config.RedirectUri, config.StsBaseUrl, ApiScopes.StsDefaultScope));
+				presentation.ConfigureUser(user.Email, "wrong");
+				await Assert.ThrowsAsync<PresentationUserInvalidCredentials>(() => presentation.ValidateUserAndGetProfileAsync());
+			}
+		}
+
+		[Fact]
+		public async Task ConflictWithUpdateAuthLinkMakesLibraryApiThrowUpdateAuthCredentialsException()
+		{
+			using (var capture = new Capture(409, "{\"message\":\"reconnect\"}", "Link", "<https://auth.example/renew?d=1>; rel=\"update_auth\""))
+			{
+				var library = new LibraryApi(null, new ApiConfig(capture.Url));
+				var e = await Assert.ThrowsAsync<UpdateAuthCredentialsException>(() => library.GetUserDestinationsAsync());
+				Assert.Equal(new Uri("https://auth.example/renew?d=1"), e.Data[LibraryApi.UpdateAuthenticationUriKey]);
+				Assert.Equal("GET /api/v1/destinations?assetScaleFactor=1", capture.Requests.Single().Method + " " + capture.Requests.Single().RawUrl);
+			}
+
+			using (var capture = new Capture(409, "{\"message\":\"busy\"}", "Link", "<https://auth.example/other>; rel=next"))
+			{
+				await Assert.ThrowsAsync<LibraryApiException>(() => new LibraryApi(null, new ApiConfig(capture.Url)).GetUserDestinationsAsync());
+			}
+		}
+
+		[Fact]
+		public void WebLinkParserReadsSeveralLinksQuotedValuesAndExtendedTitles()
+		{
+			var links = WebLinkParser.ParseLinks(new Uri("https://api.example/v1/items/"),
+				"<https://a.example/x>; rel=\"next update_auth\"; title=\"a, \\\"b\\\"\", </other>; rel=prev; title*=UTF-8'de'f%C3%BCr; title=plain; type=text/html");
+
+			Assert.Equal(2, links.Count);
+			Assert.Equal(new[] { "next", "update_auth" }, links[0].RelationTypes);
+			Assert.Equal("a, \"b\"", links[0].Title);
+			Assert.Equal(new Uri("https://api.example/other"), links[1].HRef);
+			Assert.Equal(new[] { "prev" }, links[1].RelationTypes);
+			Assert.Equal("f\u00fcr", links[1].Title);
+			Assert.Equal("text/html", links[1].MediaType.FullType);
+		}
+	}
+}
