@@ -58,6 +58,8 @@ namespace MeldaLia
                 exitCode = tsProcess.ExitCode;
                 if (isAdmin)
                 {
+                    standardOutThread.Join();
+                    standardErrorThread.Join();
                     StandardError = poh._stdErr;
                     StandardOut = poh._stdOut;
                 }
@@ -100,7 +102,7 @@ namespace MeldaLia
             try
             {
                 string s;
-                while (!_proc.HasExited && (s = _proc.StandardError.ReadLine()) != null)
+                while ((s = _proc.StandardError.ReadLine()) != null)
                 {
                     if (_stdErrBuilder.Capacity < _stdErrBuilder.MaxCapacity)
                     {
@@ -113,12 +115,9 @@ namespace MeldaLia
                         _stdErrBuilder.AppendLine(s);
                     }
                 }
-                if (_proc.HasExited)
-                {
-                    _stdErr += _stdErrBuilder.ToString();
-                    _stdErrBuilder.Length = 0;
-                    _stdErrBuilder = new StringBuilder();
-                }
+                _stdErr += _stdErrBuilder.ToString();
+                _stdErrBuilder.Length = 0;
+                _stdErrBuilder = new StringBuilder();
             }
             catch (InvalidOperationException)
             {
@@ -131,7 +130,7 @@ namespace MeldaLia
             try
             {
                 string s;
-                while (!_proc.HasExited && (s = _proc.StandardOutput.ReadLine()) != null)
+                while ((s = _proc.StandardOutput.ReadLine()) != null)
                 {
                     if (_stdOutBuilder.Capacity < _stdOutBuilder.MaxCapacity)
                     {
@@ -144,12 +143,9 @@ namespace MeldaLia
                         _stdOutBuilder.AppendLine(s);
                     }
                 }
-                if (_proc.HasExited)
-                {
-                    _stdOut += _stdOutBuilder.ToString();
-                    _stdOutBuilder.Length = 0;
-                    _stdOutBuilder = new StringBuilder();
-                }
+                _stdOut += _stdOutBuilder.ToString();
+                _stdOutBuilder.Length = 0;
+                _stdOutBuilder = new StringBuilder();
             }
             catch (InvalidOperationException)
             {

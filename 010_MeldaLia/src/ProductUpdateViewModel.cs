@@ -145,7 +145,7 @@ namespace MeldaLia
             bool bAlreadyRunning = false;
 			try
 			{
-                if (ProcessHelpers.IsRunning("SOLVOFENUpdClt.exe"))
+                if (ProcessHelpers.IsRunning(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles), @"ObsaDex Shared\Updater\SOLVOFENUpdClt.exe")))
                 {
                     Logging.Info(string.Format(CultureInfo.InvariantCulture, "LaunchUpdater: Skipping update check since one is already in process."));
                     bAlreadyRunning = true;

@@ -66,6 +66,7 @@ namespace RecorderUI
                 var newRecordingWindow = new RecordingWindow();
                 newRecordingWindow.MouseUp += WindowMouseUp;
                 newRecordingWindow.AllowsTransparency = this._allowsTransparency;
+                newRecordingWindow.DataContext = this._recordingWindow.DataContext;
                 var wasVisible = this._recordingWindow.Visibility == Visibility.Visible;
 
                 if (newRecordingWindow.CustomResourceHolder != null)

@@ -16,7 +16,8 @@ namespace FileSystemUI.ViewModels
         public enum FileType
         {
             File,
-            Folder
+            Folder,
+            Normal
         }
 
         public event EventHandler FolderSelected;
@@ -115,6 +116,10 @@ namespace FileSystemUI.ViewModels
         }
 
         public FileSystemFolderViewModel(FolderNameID nameid, string id, FileType type, string fileSize, string lastModifiedDate, string url = null, string extension = null, bool isShared = false) : this(ConvertFolderNameIdToString(nameid), id, type, fileSize, lastModifiedDate, url, extension, isShared)
+        {
+        }
+
+        public FileSystemFolderViewModel(string name, string id) : this(name, id, FileType.Folder, null, null)
         {
         }
 

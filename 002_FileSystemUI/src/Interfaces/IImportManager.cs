@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using FileSystemUI.ViewModels;
+
+namespace FileSystemUI.Interfaces
+{
+    public interface IImportManager
+    {
+        List<FileSystemFolderViewModel> GetFullDriveHierarchy();
+    }
+}
