@@ -11,8 +11,7 @@ namespace CodeGeneration
         [XmlAttribute]
         public string OutputPath { get; set; }
 
-        [XmlAttribute]
-        [XmlArrayItem("ManagedAssemblyName")]
+        [XmlElement("ManagedAssemblyName")]
         public List<string> ManagedAssemblyNames = new List<string>();
 
         public string InteropNamespace { get; } = "GeneratedClasses";

@@ -1,0 +1,6 @@
+namespace ObsaDex.ExtensibilityFramework
+{
+	public interface IFeatureModule
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace ObsaDex.ExtensibilityFramework.Outputs
+{
+    public interface IOutputMenuItem
+    {
+    }
+}
