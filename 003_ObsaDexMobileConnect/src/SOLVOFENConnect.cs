@@ -19,7 +19,7 @@ namespace ObsaDex.MobileConnect {
         
 	    public SOLVOFENConnect(string applicationId, int portToListenOn, string friendlyName, int maxImageDimension = 0) {
 	        _portToListenOn = portToListenOn;
-            _connectServer = new HttpConnectServer(applicationId, friendlyName, maxImageDimension);
+            _connectServer = new HttpConnectServer(applicationId, friendlyName, maxImageDimension, portToListenOn);
 	        _qrCodeProvider = new ConnectionQRCodeProvider(_connectServer);
 			RegisterEvents();
 		}

@@ -1,0 +1,5 @@
+namespace ObsaDex.MobileConnect.HttpServer {
+    public interface ICallSignature {
+        bool IsValid(string signature, string requestTimestamp);
+    }
+}

@@ -1,0 +1,5 @@
+namespace ObsaDex.MobileConnect.HttpServer {
+    public interface IServerInfoProvider {
+        string GetApplicationId();
+    }
+}

@@ -1,0 +1,6 @@
+namespace ObsaDex.MobileConnect.HttpServer {
+    public interface IVersionProvider {
+        int GetCurrent();
+        int GetMinimum();
+    }
+}

@@ -1,0 +1,5 @@
+namespace ObsaDex.MobileConnect {
+    public interface IIdentifierProvider {
+        string GetId();
+    }
+}

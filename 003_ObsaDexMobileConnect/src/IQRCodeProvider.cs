@@ -1,0 +1,7 @@
+using System.Drawing;
+
+namespace ObsaDex.MobileConnect {
+    public interface IQRCodeProvider {
+        Image GetQRImage(Color expectedColor);
+    }
+}

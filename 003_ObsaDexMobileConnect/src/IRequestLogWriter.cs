@@ -1,0 +1,5 @@
+namespace ObsaDex.MobileConnect {
+    public interface IRequestLogWriter {
+        void Write(string dataToLog);
+    }
+}

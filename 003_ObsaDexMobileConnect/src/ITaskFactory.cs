@@ -1,0 +1,7 @@
+using System;
+
+namespace ObsaDex.MobileConnect {
+    public interface ITaskFactory {
+        void StartNew(Action action);
+    }
+}
