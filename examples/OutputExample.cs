@@ -33,6 +33,12 @@ namespace Examples
 			FeatureProvider.Instance.AppContextProvider = host;
 			MEFPluginProvider.Instance.FeaturesDiscovered += (sender, e) => FeatureProvider.Instance.AddFeatures(e.Features);
 			MEFPluginProvider.Instance.Initialize(null, new[] { args[0] });
+			// The catalog skips a library whose types don't load (such as a WPF plug-in under Mono): say which and why.
+			foreach (var dll in Directory.EnumerateFiles(args[0], "*.dll"))
+			{
+				try { System.Reflection.Assembly.LoadFrom(dll).GetTypes(); }
+				catch (System.Reflection.ReflectionTypeLoadException e) { Console.WriteLine($"skipped {Path.GetFileName(dll)}: {e.LoaderExceptions.FirstOrDefault()?.Message}"); }
+			}
 
 			var outputs = FeatureProvider.Instance.GetModules<ObsaDexOutput>().ToList();
 			Console.WriteLine($"{outputs.Count} output(s)");

@@ -50,7 +50,7 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         [FileFormatDescription(FileFormatType.Image, ".pdf")]
         PDF,
 
-        [FileFormatDescription(FileFormatType.Image, ".snag")]
+        [FileFormatDescription(FileFormatType.Image)]
         SNAG,
 
         [FileFormatDescription(FileFormatType.Image, ".mht")]
@@ -63,6 +63,66 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         MP4,
 
         [FileFormatDescription(FileFormatType.AnimatedGif, ".gif")]
-        AGIF
+        AGIF,
+
+        [FileFormatDescription(FileFormatType.Image)]
+        All,
+
+        [FileFormatDescription(FileFormatType.Video)]
+        AnyVideo,
+
+        [FileFormatDescription(FileFormatType.Video, ".camv")]
+        CAMV,
+
+        [FileFormatDescription(FileFormatType.Video, ".avi", ".mov")]
+        Video,
+
+        [FileFormatDescription(FileFormatType.Video, ".m4a", ".wma")]
+        Audio,
+
+        [FileFormatDescription(FileFormatType.Video, ".rec")]
+        Recorded,
+
+        [FileFormatDescription(FileFormatType.Video, ".m4v")]
+        M4V,
+
+        [FileFormatDescription(FileFormatType.Video, ".xml")]
+        Markers,
+
+        [FileFormatDescription(FileFormatType.Video, ".mp3")]
+        MP3,
+
+        [FileFormatDescription(FileFormatType.Video, ".mp4")]
+        MP4Mobile,
+
+        [FileFormatDescription(FileFormatType.Video, ".mp4")]
+        MP4Web,
+
+        [FileFormatDescription(FileFormatType.Video, ".mp4")]
+        MP4Youtube,
+
+        [FileFormatDescription(FileFormatType.Video, ".rec")]
+        Recording,
+
+        [FileFormatDescription(FileFormatType.Image)]
+        Snagit,
+
+        [FileFormatDescription(FileFormatType.Image, ".svg")]
+        SVG,
+
+        [FileFormatDescription(FileFormatType.Video, ".avi")]
+        TSCC,
+
+        [FileFormatDescription(FileFormatType.Video, ".wav")]
+        WAVAudio,
+
+        [FileFormatDescription(FileFormatType.Video, ".webm")]
+        WebM,
+
+        [FileFormatDescription(FileFormatType.Video, ".wmv")]
+        WMV,
+
+        [FileFormatDescription(FileFormatType.Image, ".zip")]
+        Zip
     }
 }

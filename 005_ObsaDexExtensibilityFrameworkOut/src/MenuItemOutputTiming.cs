@@ -4,6 +4,8 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
     {
         Never,
         Before,
-        After
+        After,
+        Now,
+        Immediately
     }
 }

@@ -15,6 +15,7 @@ using Dropbox.Api.Files;
 using Dropbox.Api.Users;
 using FileSystemUI.Interfaces;
 using FileSystemUI.ViewModels;
+using FileType = FileSystemUI.ViewModels.FileSystemFolderViewModel.FileType;
 using Dropbox;
 using Dropbox.Properties;
 
@@ -131,7 +132,7 @@ namespace Dropbox
 					// Tree items change only on the dispatcher thread. The flag and ChildrenLoaded
 					// are set after the children are attached, so deferred handlers see the real
 					// list.
-					Dispatcher.BeginInvoke(new Action(() =>
+					Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
 					{
 						AddChildrenToFolder(folder, metaData);
 						folder.IsLoadingChildren = false;

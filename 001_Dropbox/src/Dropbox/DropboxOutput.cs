@@ -39,7 +39,7 @@ namespace Dropbox
 		public override bool CanShowOptions { get { return true; } }
 		public override bool CanOutputMultiple { get { return false; } }
 		public override bool HasMenu { get { return true; } }
-		public override OutputThreadingMode ThreadingMode { get { return OutputThreadingMode.MainThread; } }
+		public override OutputThreadingMode ThreadingMode { get { return OutputThreadingMode.Synchronous; } }
 
 		public override IEnumerable<FileFormat> SupportedFileFormats
 		{ 
@@ -267,7 +267,7 @@ namespace Dropbox
 			return InternetGetConnectedState(out Desc, 0);
 		}
 
-		public static List<OutputResultInfo> CancelledResult { get { return new List<OutputResultInfo> { new OutputResultInfo { Result = OutputResult.Cancel } }; } }
+		public static List<OutputResultInfo> CancelledResult { get { return new List<OutputResultInfo> { new OutputResultInfo { Result = OutputResult.Cancelled } }; } }
 		#endregion
 	}
 }

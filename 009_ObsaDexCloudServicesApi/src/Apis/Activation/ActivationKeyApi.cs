@@ -52,7 +52,9 @@ namespace ObsaDex.CloudServices.Api.Apis.Activation
                 .ContinueAndPropagateExceptions(response =>
                 {
                     HandleErrorResponses(response);
-                    return KeysFromResponseContent(response.Content());
+                    var userKeys = KeysFromResponseContent(response.Content());
+                    userKeys.ObsaDexId = obsaDexId;
+                    return userKeys;
                 });
         }
 

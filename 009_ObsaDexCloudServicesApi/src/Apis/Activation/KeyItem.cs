@@ -8,6 +8,7 @@ using Newtonsoft.Json.Converters;
 
 namespace ObsaDex.CloudServices.Api.Apis.Activation
 {
+	[System.Runtime.Serialization.DataContract]
 	public class KeyItem
 	{
 		[System.Runtime.Serialization.DataMember(Name = "product")]

@@ -35,7 +35,8 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
                 Tags = mediaInfo.Tags,
                 XmpFileId = mediaInfo.XmpId,
                 PosterFileId = mediaInfo.PosterId,
-                SpriteFileId = mediaInfo.SpriteId
+                SpriteFileId = mediaInfo.SpriteId,
+                Thumbnails = mediaInfo.Thumbnails
             };
 
             request.AddBody(postRequest);

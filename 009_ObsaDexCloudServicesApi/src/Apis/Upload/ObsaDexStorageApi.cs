@@ -71,7 +71,8 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			request.AddBody(new
 			{
 				FileName = newUploadDetails.FileName,
-				SharedStorageId = newUploadDetails.SharedStorageId
+				SharedStorageId = newUploadDetails.SharedStorageId,
+				ShouldGenerateAssessment = newUploadDetails.ShouldGenerateAssessment
 			});
 
 			if (newUploadDetails.MultiplexingHint != null)

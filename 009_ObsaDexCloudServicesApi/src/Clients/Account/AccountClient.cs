@@ -76,6 +76,11 @@ namespace ObsaDex.CloudServices.Api.Clients.Account
                     // mark the exception as handled
                     failedTask.Exception.Handle(ex => true);
                 }
+                else
+                {
+                    taskCompletionSource.SetException(failedTask.Exception.InnerException);
+                    failedTask.Exception.Handle(ex => true);
+                }
             };
 
             var defaultProfileTask = defaultProfileThatSometimesFails.ContinueAndPropagateExceptions(continuationFunc: defaultProfile => ParseResultAndGetUser(obsaDexId, defaultProfile),

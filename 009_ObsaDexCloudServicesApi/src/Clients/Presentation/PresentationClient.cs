@@ -323,7 +323,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Presentation
 			string clientSecret = _config.ClientSecret;
 			string stsUrl = _config.StsUrl;
 			Uri callbackUrl = _config.RedirectUri;
-			return new AccessTokenRequestConfig(clientId, clientSecret, stsUrl, callbackUrl, new string[] { ApiScopes.SolvofenStorageTrustedScope });
+			return new AccessTokenRequestConfig(clientId, clientSecret, stsUrl, callbackUrl, new string[] { _config.Scope ?? ApiScopes.SolvofenStorageTrustedScope });
 		}
 
 		private Task<PresentProfile> GetProfileAsync()
@@ -342,7 +342,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Presentation
 					failedTask.Exception.Handle(ex => true);
 				}
 
-				if (failedTask.Exception.InnerException is ServiceUnavailableException)
+				else if (failedTask.Exception.InnerException is ServiceUnavailableException)
 				{
 					taskCompletionSource.SetException(new PresentationServiceUnavailableException(
 						"Presentation service is not available",
@@ -351,7 +351,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Presentation
 					failedTask.Exception.Handle(ex => true);
 				}
 
-				if (failedTask.Exception.InnerException is UnauthorizedUserException)
+				else if (failedTask.Exception.InnerException is UnauthorizedUserException)
 				{
 					taskCompletionSource.SetException(new PresentationUserUnauthorizedException(
 						"user is not authorized to access this Presentation service",
@@ -359,11 +359,16 @@ namespace ObsaDex.CloudServices.Api.Clients.Presentation
 					failedTask.Exception.Handle(ex => true);
 				}
 
-				if (failedTask.Exception.InnerException is PresentApiException)
+				else if (failedTask.Exception.InnerException is PresentApiException)
 				{
 					taskCompletionSource.SetException(new PresentationServiceUnavailableException(
 						$"an unexpected error occurred. Inner Exception Message: {failedTask.Exception.InnerException.Message}",
 						failedTask.Exception.InnerException));
+					failedTask.Exception.Handle(ex => true);
+				}
+				else
+				{
+					taskCompletionSource.SetException(failedTask.Exception.InnerException);
 					failedTask.Exception.Handle(ex => true);
 				}
 			};

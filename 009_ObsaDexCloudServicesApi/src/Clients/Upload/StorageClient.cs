@@ -129,6 +129,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Upload
 
         public async Task<ObsaDexFile> UploadAsync(string filePath, CancellationToken token, IFile file)
         {
+            file = file ?? new FileWrap();
             if (!await file.ExistsAsync(filePath).ConfigureAwait(false))
             {
                 throw new FileNotFoundException(string.Format("Could not find file {0} to upload", filePath));
@@ -167,6 +168,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Upload
 
         private async Task<ObsaDexFile> UploadSupportingFilePrivateAsync(string filePath, string parentFileId, string supportingFileType, CancellationToken token, IFile file)
         {
+            file = file ?? new FileWrap();
             if (!await file.ExistsAsync(filePath).ConfigureAwait(false))
             {
                 throw new FileNotFoundException(string.Format("Could not find file {0} to upload", filePath));

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 
 namespace ObsaDex.CloudServices.Api.Models.AssetService
 {
+	[DataContract]
 	public class Asset
 	{
 		[DataMember(Name = "AssetKey")]
