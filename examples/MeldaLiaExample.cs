@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
@@ -34,16 +35,24 @@ namespace Examples
 						return 0;
 					case "running": Console.WriteLine(ProcessHelpers.IsRunning(args[1]) ? "running" : "not running"); return 0;
 					case "log":
-						// Logging reads traceLevel from this program's appSettings (Examples.exe.config).
+						// Logging reads traceLevel from this program's appSettings (Examples.exe.config), set for this run only.
 						var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
 						config.AppSettings.Settings.Remove("traceLevel");
 						config.AppSettings.Settings.Add("traceLevel", args[1]);
 						config.Save();
 						ConfigurationManager.RefreshSection("appSettings");
 						Trace.Listeners.Add(new ConsoleTraceListener());
-						Logging.Error(args[2]);
-						Logging.Warning(args[2]);
-						Logging.Info(args[2]);
+						try
+						{
+							Logging.Info(args[2]);
+							Logging.Warning(args[2]);
+							Logging.Error(args[2]);
+						}
+						finally
+						{
+							config.AppSettings.Settings.Remove("traceLevel");
+							config.Save(ConfigurationSaveMode.Modified, true);
+						}
 						return 0;
 					case "products":
 						foreach (DictionaryEntry entry in SettingFileHelper.GetListOfProductsToCheck())
@@ -105,6 +114,8 @@ namespace Examples
 
 		private static int Download(string url)
 		{
+			// Progress and completion arrive one at a time and in order, as on the UI thread of the updater that starts it.
+			SynchronizationContext.SetSynchronizationContext(new HostThreadContext());
 			var finished = new ManualResetEventSlim();
 			var result = 1;
 			using (var download = new FileDownload(url))
@@ -124,6 +135,18 @@ namespace Examples
 				Console.WriteLine("downloaded " + path + ", SHA-1 " + Hash.ComputeSHA1Hash(path));
 			}
 			return result;
+		}
+
+		private sealed class HostThreadContext : SynchronizationContext
+		{
+			private readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
+
+			public HostThreadContext()
+			{
+				new Thread(() => { foreach (var action in _posted.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+			}
+
+			public override void Post(SendOrPostCallback d, object state) => _posted.Add(() => d(state));
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using SnagitCommon.CloudUploader.Interop;
 using SnagitCommonDotNet.ProgramOutput;
+using SnagitCommonDotNet.Utilities;
 
 namespace Examples
 {
@@ -18,8 +20,11 @@ namespace Examples
 			Console.WriteLine("managed again: " + back.OutputId + ", " + back.DisplayName + ", enabled " + back.Enabled);
 
 			var messageBox = Module1.CreateNativeMessageBox();
-			Module1.SetButtonSelectedHandler(messageBox, (text, index) => Console.WriteLine("native handler got button '" + text + "' (" + index + ")"));
-			Module1.GetMessageBox((MsclrSupport.NativeBridge*)((byte*)messageBox + Module1.SinkTargetOffset)).SelectButton("OK", 0);
+			Module1.SetButtonSelectedHandler(messageBox, e => Console.WriteLine("native handler got the button event"));
+			// the user's click: the .NET message box raises ButtonSelected
+			var box = Module1.GetMessageBox((MsclrSupport.NativeBridge*)((byte*)messageBox + Module1.SinkTargetOffset));
+			var buttonSelected = (EventHandler<VersatileCustomMessageBoxEventArgs>)typeof(VersatileCustomMessageBox).GetField("ButtonSelected", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+			buttonSelected(box, new VersatileCustomMessageBoxEventArgs());
 
 			var callback = (StdNative.NativeBlock2*)Module1.@new(64);
 			Module1.ConstructCallback(callback, new Action(() => Console.WriteLine("native callback ran")));

@@ -18,7 +18,6 @@ namespace RestSharp.Portable
 {
 	public interface IRestResponse
 	{
-		IRestRequest Request { get; }
 		HttpStatusCode StatusCode { get; }
 		string StatusDescription { get; }
 		byte[] RawBytes { get; }
@@ -33,7 +32,6 @@ namespace RestSharp.Portable
 
 	public class RestResponse : IRestResponse
 	{
-		public IRestRequest Request { get; set; }
 		public HttpStatusCode StatusCode { get; set; }
 		public string StatusDescription { get; set; }
 		public byte[] RawBytes { get; set; } = new byte[0];
@@ -77,8 +75,6 @@ namespace RestSharp.Portable
 		{
 			BaseUrl = baseUrl;
 		}
-
-		public RestClient(string baseUrl) : this(new Uri(baseUrl)) { }
 
 		public Uri BaseUrl { get; }
 		public IAsyncAuthenticator Authenticator { get; set; }
@@ -143,7 +139,6 @@ namespace RestSharp.Portable
 					answer.EnsureSuccessStatusCode();
 				}
 
-				response.Request = request;
 				response.StatusCode = answer.StatusCode;
 				response.StatusDescription = answer.ReasonPhrase;
 				response.RawBytes = answer.Content == null ? new byte[0] : await answer.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

@@ -30,7 +30,7 @@ namespace StandInServer
 		private readonly Dictionary<string, CloudAssessment> _assessments = new Dictionary<string, CloudAssessment>();
 
 		/// <summary>Records a viewer's graded response to an assessment, as the player would.</summary>
-		public void AddAssessmentResponse(string assessmentId, CloudUser viewer, double grade)
+		internal void AddAssessmentResponse(string assessmentId, CloudUser viewer, double grade)
 		{
 			lock (_lock)
 			{

@@ -78,8 +78,8 @@ namespace StandInServer
 		public List<CloudUser> Users { get; } = new List<CloudUser>();
 		/// <summary>The grant_type of every token request, in order.</summary>
 		public List<string> TokenRequests { get; } = new List<string>();
-		/// <summary>Lifetime of the access tokens issued from now on; 0 makes them expire at once.</summary>
-		public int TokenLifetimeSeconds { get; set; } = 3600;
+		/// <summary>Lifetime of the access tokens issued.</summary>
+		private const int TokenLifetimeSeconds = 3600;
 
 		public bool Handle(HttpListenerContext context, Server server)
 		{

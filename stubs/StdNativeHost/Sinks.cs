@@ -39,8 +39,8 @@ internal unsafe partial class Module1
         return self;
     }
 
-    // the host hands its handler of the selected button (text, index) to the message box
-    internal static void SetButtonSelectedHandler(IVersatileCustomMessageBox* self, Action<string, int> handler)
+    // the host hands its handler of the selected button to the message box
+    internal static void SetButtonSelectedHandler(IVersatileCustomMessageBox* self, Action<VersatileCustomMessageBoxEventArgs> handler)
     {
         DestroyCallback((byte*)self + SinkHandlerOffset);
         ConstructCallback((byte*)self + SinkHandlerOffset, handler);
@@ -48,10 +48,10 @@ internal unsafe partial class Module1
 
     internal static void SnagitCommonInterop_ButtonSelectedCB_marshal(CVersatileCustomMessageBox* self, object sender, VersatileCustomMessageBoxEventArgs e)
     {
-        var handler = (Action<string, int>)CallbackOf((byte*)self + SinkHandlerOffset);
+        var handler = (Action<VersatileCustomMessageBoxEventArgs>)CallbackOf((byte*)self + SinkHandlerOffset);
         if (handler != null)
         {
-            handler(e.ButtonText, e.ButtonIndex);
+            handler(e);
         }
     }
 }

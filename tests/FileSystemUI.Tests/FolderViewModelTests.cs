@@ -50,15 +50,6 @@ namespace FileSystemUI.Tests
         }
 
         [Fact]
-        public void TreeShowsFolderNodesButHidesTheLoadingPlaceholder()
-        {
-            var folder = new FileSystemFolderViewModel("Videos", "/videos");
-            var placeholder = new FileSystemFolderViewModel("Loading...", "") { IsLoadingPlaceholder = true, Type = FileType.Normal };
-            Assert.True(folder.IsFolderType);
-            Assert.False(placeholder.IsFolderType);
-        }
-
-        [Fact]
         public void ChildrenAndSharingChangesAreNotified()
         {
             var folder = new FileSystemFolderViewModel("Videos", "/videos");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -19,9 +20,24 @@ namespace MeldaLia.Tests
 
         private static byte[] Content(int length) => Enumerable.Range(0, length).Select(i => (byte)(i * 7)).ToArray();
 
+        /// <summary>Runs what is posted to it one at a time and in order, as the UI thread of the host that starts a
+        /// FileDownload does: its BackgroundWorker reports progress and completion there.</summary>
+        private sealed class HostThreadContext : SynchronizationContext
+        {
+            private readonly BlockingCollection<Action> _posted = new BlockingCollection<Action>();
+
+            public HostThreadContext()
+            {
+                new Thread(() => { foreach (var action in _posted.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            }
+
+            public override void Post(SendOrPostCallback d, object state) => _posted.Add(() => d(state));
+        }
+
         [Fact]
         public void Start_FetchesTheFileIntoTheInstallersFolder()
         {
+            SynchronizationContext.SetSynchronizationContext(new HostThreadContext());
             using (var server = Server.Start())
             {
                 var content = Content(10000);
@@ -46,6 +62,7 @@ namespace MeldaLia.Tests
         [Fact]
         public void Start_ReplacesAStalePartialFile()
         {
+            SynchronizationContext.SetSynchronizationContext(new HostThreadContext());
             using (var server = Server.Start())
             {
                 var content = Content(6000);

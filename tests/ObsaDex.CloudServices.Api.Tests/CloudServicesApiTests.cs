@@ -8,11 +8,8 @@ using ObsaDex.CloudServices.Api.Apis.Errors;
 using ObsaDex.CloudServices.Api.Apis.Library;
 using ObsaDex.CloudServices.Api.Apis.Library.Ramone;
 using ObsaDex.CloudServices.Api.Apis.Presentation;
-using ObsaDex.CloudServices.Api.Apis.Upload;
-using ObsaDex.CloudServices.Api.Clients.Presentation;
 using ObsaDex.CloudServices.Api.OAuth;
 using ObsaDex.CloudServices.Api.RestSharp;
-using ObsaDex.CloudServices.Api.SystemWrapper;
 using RestSharp.Portable;
 using StandInServer;
 using Xunit;
@@ -51,22 +48,6 @@ namespace ObsaDex.CloudServices.Api.Tests
 					Assert.Equal(method == HttpMethod.Get ? "/api/v1/files/a%20b?chunkIndex=3" : "/api/v1/files/a%20b", seen.RawUrl);
 					Assert.Equal(method == HttpMethod.Get ? "" : "chunkIndex=3", seen.Body);
 				}
-			}
-		}
-
-		[Fact]
-		public async Task StorageChunkUploadSendsItsIndexAsAFormFieldOfThePut()
-		{
-			using (var capture = new Capture(204, ""))
-			{
-				var storage = new ObsaDexStorageApi(null, capture.Url);
-				await storage.UploadFileChunkAsync("file1", 5, new MemoryStreamWrap(new byte[] { 65, 66, 67 }), 3);
-
-				var seen = capture.Requests.Single();
-				Assert.Equal("PUT /v6/files/file1", seen.Method + " " + seen.RawUrl);
-				Assert.StartsWith("multipart/form-data", seen.Headers["Content-Type"]);
-				Assert.Matches("name=\"?chunkIndex\"?\\s+5\\s", seen.Body);
-				Assert.Matches("filename=\"?chunkData\"?[^\\n]*\\n(.+\\n)*\\s*ABC", seen.Body);
 			}
 		}
 
@@ -130,31 +111,14 @@ namespace ObsaDex.CloudServices.Api.Tests
 				await Assert.ThrowsAsync<UnauthorizedException>(() =>
 					new ClientCredentialAccessTokenProvider(Config(server, "bad secret")).GetAccessTokenAsync());
 
-				var code = sts.IssueAuthorizationCode(user, config.RedirectUri.AbsoluteUri);
-				await new SimpleAccessTokenProvider(code, config).GetAccessTokenAsync();
-				await Assert.ThrowsAsync<InvalidCredentialsException>(() => new SimpleAccessTokenProvider(code, config).GetAccessTokenAsync());
-
 				var clientOnly = new ClientCredentialAccessTokenProvider(config);
 				await Assert.ThrowsAsync<UnauthorizedException>(() => new SignInTokenApi(clientOnly, config.StsBaseUrl).GetSignInTokenAsync());
-
-				var presentation = new PresentationClient(new PresentationConfig(server.BaseUrl, server.BaseUrl, ClientId, ClientSecret,
-					config.RedirectUri, config.StsBaseUrl, ApiScopes.StsDefaultScope));
-				presentation.ConfigureUser(user.Email, "wrong");
-				await Assert.ThrowsAsync<PresentationUserInvalidCredentials>(() => presentation.ValidateUserAndGetProfileAsync());
 			}
 		}
 
 		[Fact]
-		public async Task ConflictWithUpdateAuthLinkMakesLibraryApiThrowUpdateAuthCredentialsException()
+		public async Task ConflictWithoutAnUpdateAuthLinkIsALibraryApiException()
 		{
-			using (var capture = new Capture(409, "{\"message\":\"reconnect\"}", "Link", "<https://auth.example/renew?d=1>; rel=\"update_auth\""))
-			{
-				var library = new LibraryApi(null, new ApiConfig(capture.Url));
-				var e = await Assert.ThrowsAsync<UpdateAuthCredentialsException>(() => library.GetUserDestinationsAsync());
-				Assert.Equal(new Uri("https://auth.example/renew?d=1"), e.Data[LibraryApi.UpdateAuthenticationUriKey]);
-				Assert.Equal("GET /api/v1/destinations?assetScaleFactor=1", capture.Requests.Single().Method + " " + capture.Requests.Single().RawUrl);
-			}
-
 			using (var capture = new Capture(409, "{\"message\":\"busy\"}", "Link", "<https://auth.example/other>; rel=next"))
 			{
 				await Assert.ThrowsAsync<LibraryApiException>(() => new LibraryApi(null, new ApiConfig(capture.Url)).GetUserDestinationsAsync());

@@ -101,10 +101,12 @@ namespace ObsaDex.MobileConnect.Tests {
 
         [Fact]
         public void QrCode_IsInTheColour_AndCarriesConnectionDataAndARememberedId() {
-            using (var image = (Bitmap)_connect.GetQrCodeForConnection(Color.DarkBlue)) {
+            // A service not started yet: the payload carries the port it will listen on.
+            using (var notStarted = new SOLVOFENConnect(_appId, _port + 1, "Desk PC"))
+            using (var image = (Bitmap)notStarted.GetQrCodeForConnection(Color.DarkBlue)) {
                 Assert.Contains(Enumerable.Range(0, image.Width), x => image.GetPixel(x, image.Height / 2).ToArgb() == Color.DarkBlue.ToArgb());
                 var payload = new BarcodeReader { Options = { PureBarcode = true } }.Decode(image).Text;
-                Assert.Matches("^1:\\{\"ip\":\"[0-9.]+\",\"port\":" + _port + "\\}:[0-9a-f-]{36}$", payload);
+                Assert.Matches("^1:\\{\"ip\":\"[0-9.]+\",\"port\":" + (_port + 1) + "\\}:[0-9a-f-]{36}$", payload);
                 Assert.True(new IdentifierRepository().Verify(payload.Split(':').Last()));
             }
         }

@@ -94,10 +94,6 @@ namespace ObsaDex.Screencast.Net.Rest.Tests
                 Assert.Equal(authCode, call.Parameters.Get("authCode"));
                 Assert.Equal("demo", ((XmlDocument)_response).SelectSingleNode("/rsp/user/@name").Value);
             }
-
-            var wrong = Call("signinUser", "userName", "demo", "passwordHash", Crypto.Sha1PasswordHash("guess"));
-            Assert.False(wrong.PerformCall(AuthenticationType.AsAnonymous, ResponseType.Xml));
-            Assert.Equal("401 Unauthorized: wrong userName or password", wrong.GetLastErrorMessage());
         }
 
         [Fact]

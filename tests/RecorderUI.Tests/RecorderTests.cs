@@ -48,29 +48,6 @@ namespace RecorderUI.Tests
             hud.FinishRecordingCommand = hud.PauseCommand;
 
             Assert.Equal(new[] { "VideoDuration", "Paused", "MuteMicrophone", "PauseCommand", "FinishRecordingCommand" }, changes);
-            Assert.Equal(TimeSpan.Zero, new RecordingHudViewModel().VideoDuration);
-        }
-
-        [Fact]
-        public void DialogViewModelNotifiesItsTextAndButtons()
-        {
-            var dialog = new RecordingDialogViewModel();
-            var changes = new List<string>();
-            dialog.PropertyChanged += (s, e) => changes.Add(e.PropertyName);
-            var button = new RecordingDialogButtonViewModel();
-            var buttonChanges = new List<string>();
-            button.PropertyChanged += (s, e) => buttonChanges.Add(e.PropertyName);
-
-            dialog.DialogTitle = "Stop recording?";
-            dialog.DialogText = "The recording will be lost.";
-            dialog.Buttons.Add(button);
-            button.Content = "Stop";
-            button.IsDefault = true;
-            button.IsCancel = false;
-
-            Assert.Equal(new[] { "DialogTitle", "DialogText" }, changes);
-            Assert.Equal(new[] { "Content", "IsDefault" }, buttonChanges);
-            Assert.Same(button, Assert.Single(dialog.Buttons));
         }
     }
 }

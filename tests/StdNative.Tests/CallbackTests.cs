@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using SnagitCommon.CloudUploader.Interop;
 using SnagitCommonDotNet;
 using SnagitCommonDotNet.Utilities;
@@ -9,6 +10,9 @@ namespace StdNative.Tests
 {
     public unsafe class CallbackTests
     {
+        // the .NET object raises its event, as it does when the user clicks
+        private static T Handlers<T>(object source, string name) => (T)source.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(source);
+
         [Fact]
         public void SignInClickReachesTheNativeSinkUntilTheProxyIsDetached()
         {
@@ -17,24 +21,26 @@ namespace StdNative.Tests
             var sink = (CScreencastInfoDialog*)Module1.@new(96);
             Module1.ConstructScreencastInfoDialog(sink, dialog, () => clicks++);
 
-            dialog.SignIn();
+            Handlers<EventHandler>(dialog, "SignInClicked")(dialog, EventArgs.Empty);
             Assert.Equal(1, clicks);
             Assert.Same(dialog, Module1.GetDialogFromHandle((MsclrSupport.GcHandleWrapper*)((byte*)sink + Module1.SinkTargetOffset)));
 
             Module1.GetDelegateProxyFromHandle((gw*)((byte*)sink + Module1.SinkProxyOffset)).detach();
-            Assert.Throws<ArgumentNullException>(() => dialog.SignIn());
+            Assert.Throws<ArgumentNullException>(() => Handlers<EventHandler>(dialog, "SignInClicked")(dialog, EventArgs.Empty));
         }
 
         [Fact]
         public void MessageBoxButtonReachesTheNativeHandler()
         {
             var native = Module1.CreateNativeMessageBox();
-            (string Text, int Index) selected = default;
-            Module1.SetButtonSelectedHandler(native, (text, index) => selected = (text, index));
+            VersatileCustomMessageBoxEventArgs selected = null;
+            Module1.SetButtonSelectedHandler(native, e => selected = e);
 
-            Module1.GetMessageBox((MsclrSupport.NativeBridge*)((byte*)native + Module1.SinkTargetOffset)).SelectButton("Retry", 2);
+            var messageBox = Module1.GetMessageBox((MsclrSupport.NativeBridge*)((byte*)native + Module1.SinkTargetOffset));
+            var args = new VersatileCustomMessageBoxEventArgs();
+            Handlers<EventHandler<VersatileCustomMessageBoxEventArgs>>(messageBox, "ButtonSelected")(messageBox, args);
 
-            Assert.Equal(("Retry", 2), selected);
+            Assert.Same(args, selected);
         }
 
         [Fact]

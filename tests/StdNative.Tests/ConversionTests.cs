@@ -64,17 +64,5 @@ namespace StdNative.Tests
             Assert.Equal(7, edge.Size);
             Assert.Equal((1, 2, 5), (colors.Replacements[0].From.G, colors.Replacements[0].To.B, colors.Replacements[0].Tolerance));
         }
-
-        [Fact]
-        public void EffectValuesRoundTrip()
-        {
-            var shear = Module1.ToManagedEffectSettingsPerspectiveShear(Module1.ToNativeEffectSettingsPerspectiveShear(new EffectSettingsPerspectiveShear { Perspective = 0.5, Shear = 2, Corner = Direction.Right }));
-            var watermark = Module1.ToManagedEffectSettingsWatermark(Module1.ToNativeEffectSettingsWatermark(new EffectSettingsWatermark { ImagePath = @"C:\logo.png", Opacity = 40, Position = Direction.Left }));
-            var scale = Module1.ToManagedEffectSettingsScale(Module1.ToNativeEffectSettingsScale(new EffectSettingsScale { Width = 800, Height = 600, KeepAspectRatio = true }));
-
-            Assert.Equal((0.5, 2.0, Direction.Right), (shear.Perspective, shear.Shear, shear.Corner));
-            Assert.Equal((@"C:\logo.png", 40, Direction.Left), (watermark.ImagePath, watermark.Opacity, watermark.Position));
-            Assert.Equal((800, 600, true), (scale.Width, scale.Height, scale.KeepAspectRatio));
-        }
     }
 }

@@ -1,13 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.ServiceModel.Channels;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
+using System.Web.Http.Dispatcher;
 using System.Web.Http.Hosting;
 using System.Web.Http.Owin;
 using Microsoft.Owin.Hosting;
@@ -80,6 +83,7 @@ namespace ObsaDex.MobileConnect.HttpServer {
 
         private static void Configure(IAppBuilder app) {
             var config = new HttpConfiguration();
+            config.Services.Replace(typeof(IAssembliesResolver), new ControllerAssemblyResolver());
             config.MapHttpAttributeRoutes();
             config.MessageHandlers.Add(new RemoteEndpointHandler());
             config.Services.Replace(typeof(IHostBufferPolicySelector), new StreamedInputPolicySelector());
@@ -181,6 +185,13 @@ namespace ObsaDex.MobileConnect.HttpServer {
                 var owinRequest = request.GetOwinContext().Request;
                 request.Properties[RemoteEndpointMessageProperty.Name] = new RemoteEndpointMessageProperty(owinRequest.RemoteIpAddress, owinRequest.RemotePort ?? 0);
                 return base.SendAsync(request, cancellationToken);
+            }
+        }
+
+        // Only this library's controllers: the host's other assemblies (some not loadable here) are not scanned.
+        private class ControllerAssemblyResolver : IAssembliesResolver {
+            public ICollection<Assembly> GetAssemblies() {
+                return new[] { typeof(HttpConnectServer).Assembly };
             }
         }
 

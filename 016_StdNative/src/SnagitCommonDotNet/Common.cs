@@ -9,10 +9,5 @@ namespace SnagitCommonDotNet
     public class ScreencastInfoDialog
     {
         public event EventHandler SignInClicked;
-
-        public void SignIn()
-        {
-            SignInClicked?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

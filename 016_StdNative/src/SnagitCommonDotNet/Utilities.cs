@@ -25,16 +25,9 @@ namespace SnagitCommonDotNet.Utilities
     public class VersatileCustomMessageBox
     {
         public event EventHandler<VersatileCustomMessageBoxEventArgs> ButtonSelected;
-
-        public void SelectButton(string buttonText, int buttonIndex)
-        {
-            ButtonSelected?.Invoke(this, new VersatileCustomMessageBoxEventArgs { ButtonText = buttonText, ButtonIndex = buttonIndex });
-        }
     }
 
     public class VersatileCustomMessageBoxEventArgs : EventArgs
     {
-        public string ButtonText { get; set; }
-        public int ButtonIndex { get; set; }
     }
 }

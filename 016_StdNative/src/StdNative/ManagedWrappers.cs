@@ -1,5 +1,5 @@
 // The native side hands each wrapper its native interface; the wrapper holds it in a unique pointer
-// and releases it once, on Dispose or finalization.
+// and releases it once, on Dispose.
 
 public partial class ManagedTrackerbirdControllerWrapper
 {

@@ -9,11 +9,5 @@ namespace StdNative
     public struct NativeBlock
     {
         private long value;
-
-        [SpecialName]
-        public static unsafe void DestroyBlock(NativeBlock* block)
-        {
-            Module1.DestroyNativeCallbackWstringInt((NativeCallbackWstringInt*)block);
-        }
     }
 }
