@@ -50,7 +50,7 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         [FileFormatDescription(FileFormatType.Image, ".pdf")]
         PDF,
 
-        [FileFormatDescription(FileFormatType.Image)]
+        [FileFormatDescription(FileFormatType.Image, ".snag")]
         SNAG,
 
         [FileFormatDescription(FileFormatType.Image, ".mht")]
@@ -77,7 +77,7 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         [FileFormatDescription(FileFormatType.Video, ".avi", ".mov")]
         Video,
 
-        [FileFormatDescription(FileFormatType.Video, ".m4a", ".wma")]
+        [FileFormatDescription(FileFormatType.Audio, ".m4a", ".wma")]
         Audio,
 
         [FileFormatDescription(FileFormatType.Video, ".rec")]
@@ -89,7 +89,7 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         [FileFormatDescription(FileFormatType.Video, ".xml")]
         Markers,
 
-        [FileFormatDescription(FileFormatType.Video, ".mp3")]
+        [FileFormatDescription(FileFormatType.Audio, ".mp3")]
         MP3,
 
         [FileFormatDescription(FileFormatType.Video, ".mp4")]
@@ -113,7 +113,7 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
         [FileFormatDescription(FileFormatType.Video, ".avi")]
         TSCC,
 
-        [FileFormatDescription(FileFormatType.Video, ".wav")]
+        [FileFormatDescription(FileFormatType.Audio, ".wav")]
         WAVAudio,
 
         [FileFormatDescription(FileFormatType.Video, ".webm")]

@@ -4,6 +4,7 @@ namespace  ObsaDex.ExtensibilityFramework.Outputs
     {
         Image,
         Video,
-        AnimatedGif
+        AnimatedGif,
+        Audio
     }
 }
