@@ -18,17 +18,13 @@ using ObsaDex.CloudServices.Api.OAuth;
 using ObsaDex.CloudServices.Api.SystemWrapper;
 using StandInServer;
 using Xunit;
+using static ObsaDex.CloudServices.Api.Tests.StandInAccount;
 
 namespace ObsaDex.CloudServices.Api.Tests
 {
 	/// <summary>The public API classes of 009, each job end to end against the cloud stand-in.</summary>
 	public class ApiJobsTests
 	{
-		private static IOauth2AccessTokenProvider SignIn(Server server, string email = "user@example.com", string password = "password") =>
-			new ResourceOwnerPasswordCredentialAccessTokenProvider(
-				new AccessTokenRequestConfig("stand-in-client", "stand-in-secret", server.BaseUrl.TrimEnd('/'), new Uri("http://127.0.0.1/callback"), new[] { ApiScopes.StsDefaultScope }),
-				email, password);
-
 		/// <summary>Stores a file through the storage API, as an upload does.</summary>
 		private static async Task<string> Store(Server server, IOauth2AccessTokenProvider provider, string name, string content)
 		{

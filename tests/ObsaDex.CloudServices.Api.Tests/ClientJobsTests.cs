@@ -18,15 +18,12 @@ using ObsaDex.CloudServices.Api.Clients.WebAssembly;
 using ObsaDex.CloudServices.Api.OAuth;
 using StandInServer;
 using Xunit;
+using static ObsaDex.CloudServices.Api.Tests.StandInAccount;
 
 namespace ObsaDex.CloudServices.Api.Tests
 {
 	public class ClientJobsTests
 	{
-		private const string ClientId = "stand-in-client";
-		private const string ClientSecret = "stand-in-secret";
-		private static readonly Uri Callback = new Uri("http://127.0.0.1/callback");
-
 		private static string Url(Server server) => server.BaseUrl.TrimEnd('/');
 
 		private static PresentationClient SignedIn(Server server, string password = "password")
@@ -36,10 +33,7 @@ namespace ObsaDex.CloudServices.Api.Tests
 			return client;
 		}
 
-		private static IOauth2AccessTokenProvider UserToken(Server server) =>
-			new ResourceOwnerPasswordCredentialAccessTokenProvider(new AccessTokenRequestConfig(ClientId, ClientSecret, Url(server), Callback, new[] { ApiScopes.StsDefaultScope }), "user@example.com", "password");
-
-		private static IStorageClient Storage(Server server) => new StorageClientFactory(server.BaseUrl).Create(UserToken(server));
+		private static IStorageClient Storage(Server server) => new StorageClientFactory(server.BaseUrl).Create(SignIn(server));
 
 		private static string TempFile(byte[] bytes)
 		{
@@ -70,7 +64,7 @@ namespace ObsaDex.CloudServices.Api.Tests
 				Assert.Equal("disabled", (await client.GetEntitlementsAsync(new[] { "pro" }))["pro"]);
 				client.ConfigureUser(sts.Users[0].ObsaDexId);
 				await client.GetEntitlementsAsync(new[] { "pro" });
-				client.ConfigureAccessTokenProvider(UserToken(server));
+				client.ConfigureAccessTokenProvider(SignIn(server));
 				await client.GetEntitlementsAsync(new[] { "pro" });
 				Assert.Equal(new[] { "password", "client_credentials", "password" }, sts.TokenRequests);
 
@@ -106,7 +100,7 @@ namespace ObsaDex.CloudServices.Api.Tests
 			using (var server = Server.Start())
 			{
 				var user = server.Service<StandInServer.CloudServices>().AddUser("ann@example.com", "pw", "Ann");
-				var account = new AccountClient(UserToken(server), server.BaseUrl);
+				var account = new AccountClient(SignIn(server), server.BaseUrl);
 				var found = await account.GetUserForObsaDexIdAsync(user.ObsaDexId);
 				Assert.Equal(new[] { user.ObsaDexId, "ann@example.com", "Ann" }, new[] { found.ObsaDexId, found.EmailAddress, found.DisplayName });
 				Assert.True(found.IsActivated);
@@ -269,7 +263,7 @@ namespace ObsaDex.CloudServices.Api.Tests
 		{
 			using (var server = Server.Start())
 			{
-				var factory = new ProjectFactory(new WebAssemblyApi(UserToken(server), new ApiConfig(server.BaseUrl)));
+				var factory = new ProjectFactory(new WebAssemblyApi(SignIn(server), new ApiConfig(server.BaseUrl)));
 				var project = factory.New();
 				project.ProjectCreationParameters = ExistingProjectProjectCreationRequest.FromJSONString("{\"scenes\":[1,2]}", "Tour");
 				var created = await project.CreateAsync();

@@ -13,17 +13,12 @@ using ObsaDex.CloudServices.Api.RestSharp;
 using RestSharp.Portable;
 using StandInServer;
 using Xunit;
+using static ObsaDex.CloudServices.Api.Tests.StandInAccount;
 
 namespace ObsaDex.CloudServices.Api.Tests
 {
 	public class CloudServicesApiTests
 	{
-		private const string ClientId = "stand-in-client";
-		private const string ClientSecret = "stand-in-secret";
-
-		private static AccessTokenRequestConfig Config(Server server, string secret = ClientSecret) =>
-			new AccessTokenRequestConfig(ClientId, secret, server.BaseUrl.TrimEnd('/'), new Uri("http://127.0.0.1/callback"), new[] { ApiScopes.StsDefaultScope });
-
 		[Fact]
 		public async Task RestClientSendsTokenAndUserAgentReadsJsonAndSendsPutAndPatchFormFieldsInTheBody()
 		{
