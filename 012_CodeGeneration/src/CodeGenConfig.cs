@@ -11,7 +11,7 @@ namespace CodeGeneration
         [XmlAttribute]
         public string OutputPath { get; set; }
 
-        [XmlElement("ManagedAssemblyName")]
+        [XmlArrayItem("ManagedAssemblyName")]
         public List<string> ManagedAssemblyNames = new List<string>();
 
         public string InteropNamespace { get; } = "GeneratedClasses";

@@ -13,7 +13,7 @@ namespace CodeGeneration.Tests
   <source>Editor.Model.dll</source>
   <source>Editor.Controllers.dll</source>
   <config OutputPath=""Generated\Model"" Dependency=""Core"">
-    <ManagedAssemblyName>Editor.Model</ManagedAssemblyName>
+    <ManagedAssemblyNames><ManagedAssemblyName>Editor.Model</ManagedAssemblyName></ManagedAssemblyNames>
     <DataClassPrefix>MODEL_API</DataClassPrefix>
     <dataobject>Editor.Model.Shape</dataobject>
     <dataobject>Editor.Model.Color</dataobject>

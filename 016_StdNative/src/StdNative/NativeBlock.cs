@@ -9,5 +9,11 @@ namespace StdNative
     public struct NativeBlock
     {
         private long value;
+
+        [SpecialName]
+        public static unsafe void DestroyBlock(NativeBlock* block)
+        {
+            Module1.DestroyNativeCallbackWstringInt((NativeCallbackWstringInt*)block);
+        }
     }
 }

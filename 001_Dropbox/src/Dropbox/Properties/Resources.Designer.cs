@@ -7,117 +7,117 @@ namespace Dropbox.Properties
 	{
 		private static ResourceManager resourceMan;
 
-		internal static ResourceManager ResourceManager
+		public static ResourceManager ResourceManager
 		{
 			get { return resourceMan ?? (resourceMan = new ResourceManager("Dropbox.Properties.Resources", typeof(Resources).Assembly)); }
 		}
 
-		internal static string OutputName
+		public static string OutputName
 		{
 			get { return ResourceManager.GetString("OutputName"); }
 		}
 
-		internal static string OutputDescription
+		public static string OutputDescription
 		{
 			get { return ResourceManager.GetString("OutputDescription"); }
 		}
 
-		internal static string ErrorNoFilePath
+		public static string ErrorNoFilePath
 		{
 			get { return ResourceManager.GetString("ErrorNoFilePath"); }
 		}
 
-		internal static string ErrorFileTooLarge
+		public static string ErrorFileTooLarge
 		{
 			get { return ResourceManager.GetString("ErrorFileTooLarge"); }
 		}
 
-		internal static string ErrorCommunicatingNoInternet
+		public static string ErrorCommunicatingNoInternet
 		{
 			get { return ResourceManager.GetString("ErrorCommunicatingNoInternet"); }
 		}
 
-		internal static string ErrorDropboxCommunicatingHeader
+		public static string ErrorDropboxCommunicatingHeader
 		{
 			get { return ResourceManager.GetString("ErrorDropboxCommunicatingHeader"); }
 		}
 
-		internal static string ErrorDropboxCommunicatingBody
+		public static string ErrorDropboxCommunicatingBody
 		{
 			get { return ResourceManager.GetString("ErrorDropboxCommunicatingBody"); }
 		}
 
-		internal static string ErrorDropboxNoSpace
+		public static string ErrorDropboxNoSpace
 		{
 			get { return ResourceManager.GetString("ErrorDropboxNoSpace"); }
 		}
 
-		internal static string DefaultEmptyFileName
+		public static string DefaultEmptyFileName
 		{
 			get { return ResourceManager.GetString("DefaultEmptyFileName"); }
 		}
 
-		internal static string UploadingWindowTitle
+		public static string UploadingWindowTitle
 		{
 			get { return ResourceManager.GetString("UploadingWindowTitle"); }
 		}
 
-		internal static string MenuItemAccount
+		public static string MenuItemAccount
 		{
 			get { return ResourceManager.GetString("MenuItemAccount"); }
 		}
 
-		internal static string MenuItemOptions
+		public static string MenuItemOptions
 		{
 			get { return ResourceManager.GetString("MenuItemOptions"); }
 		}
 
-		internal static string RootFolderName
+		public static string RootFolderName
 		{
 			get { return ResourceManager.GetString("RootFolderName"); }
 		}
 
-		internal static string LoadingFoldersTempString
+		public static string LoadingFoldersTempString
 		{
 			get { return ResourceManager.GetString("LoadingFoldersTempString"); }
 		}
 
-		internal static string OAuthFormTitle
+		public static string OAuthFormTitle
 		{
 			get { return ResourceManager.GetString("OAuthFormTitle"); }
 		}
 
-		internal static string SettingsWindowTitle
+		public static string SettingsWindowTitle
 		{
 			get { return ResourceManager.GetString("SettingsWindowTitle"); }
 		}
 
-		internal static string SettingsFileNameLabel
+		public static string SettingsFileNameLabel
 		{
 			get { return ResourceManager.GetString("SettingsFileNameLabel"); }
 		}
 
-		internal static string SettingsFolderLabel
+		public static string SettingsFolderLabel
 		{
 			get { return ResourceManager.GetString("SettingsFolderLabel"); }
 		}
 
-		internal static string SettingsChangeFolder
+		public static string SettingsChangeFolder
 		{
 			get { return ResourceManager.GetString("SettingsChangeFolder"); }
 		}
 
-		internal static string SettingsPromptForSettings
+		public static string SettingsPromptForSettings
 		{
 			get { return ResourceManager.GetString("SettingsPromptForSettings"); }
 		}
 
-		internal static string ButtonOK
+		public static string ButtonOK
 		{
 			get { return ResourceManager.GetString("ButtonOK"); }
 		}
 
-		internal static string ButtonCancel
+		public static string ButtonCancel
 		{
 			get { return ResourceManager.GetString("ButtonCancel"); }
 		}
