@@ -159,7 +159,16 @@ namespace FileSystemUI
             {
                 Thread.CurrentThread.CurrentCulture = currentCulture;
                 Thread.CurrentThread.CurrentUICulture = currentUiCulture;
-                FileTree = manager.GetFullDriveHierarchy();
+                try
+                {
+                    FileTree = manager.GetFullDriveHierarchy();
+                }
+                catch (Exception ex)
+                {
+                    // The fetching placeholder gives way to the reason the folders could not be fetched.
+                    Dispatcher.BeginInvoke(new Action(() => ((TreeViewItem)FileTreeView.Items[0]).Header = ex.Message));
+                    return;
+                }
                 InitializeTreeView(defaultFolderId);
             });
             workAsync.BeginInvoke(null, null);
@@ -193,6 +202,7 @@ namespace FileSystemUI
             {
                 InitializeParents(folderVM);
                 FileTreeView.Items.Add(folderVM);
+                FileTreeView.UpdateLayout();
                 var container = FileTreeView.ItemContainerGenerator.ContainerFromItem(folderVM) as TreeViewItem;
                 container.IsSelected = FileTreeView.Items.Count == 1;
             }
@@ -427,7 +437,7 @@ namespace FileSystemUI
             }
                 
             var tviContainer = FileTreeView.ItemContainerGenerator.ContainerFromItem(stackOfFoldersToReachTop.Pop()) as TreeViewItem;
-            while (stackOfFoldersToReachTop.Count > 0)
+            while (tviContainer != null && stackOfFoldersToReachTop.Count > 0)
             {
                 if (!tviContainer.IsExpanded)
                 {

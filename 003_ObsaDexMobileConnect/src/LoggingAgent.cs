@@ -25,13 +25,13 @@ namespace ObsaDex.MobileConnect {
         private void TaskProc() {
             while (_isRunning) {
                 _autoResetEvent.WaitOne();
+                _autoResetEvent.Reset();
                 while (_logQueue.Count > 0) {
                     string data;
                     if (_logQueue.TryDequeue(out data)) {
                         DependencyContainer.Resolve<IRequestLogWriter>().Write(data);
                     }
                 }
-                _autoResetEvent.Reset();
             }
         }
 

@@ -15,13 +15,13 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
 
             var fileFormats = (FileFormat[])Enum.GetValues(typeof(FileFormat));
 
-            var fileFormat = fileFormats.FirstOrDefault(x =>
+            var fileFormat = fileFormats.Cast<FileFormat?>().FirstOrDefault(x =>
             {
-                var fileFormatExtensions = x.GetExtensions();
-                return fileFormatExtensions.Contains(extension);
+                var fileFormatExtensions = x.Value.GetExtensions();
+                return fileFormatExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase);
             });
 
-            return fileFormat;
+            return fileFormat ?? throw new ArgumentException("No file format has the extension " + extension, nameof(extension));
         }
     }
 }

@@ -99,6 +99,10 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
             {
                 return Output(files, listener, cancelToken);
             }
+            catch (OperationCanceledException) when (cancelToken.IsCancellationRequested)
+            {
+                return CancelledResult;
+            }
             catch (Exception ex)
             {
                 return FailedResult(ex.Message);
@@ -113,6 +117,10 @@ namespace ObsaDex.ExtensibilityFramework.Outputs
             try
             {
                 return await OutputAsync(files, listener, cancelToken);
+            }
+            catch (OperationCanceledException) when (cancelToken.IsCancellationRequested)
+            {
+                return CancelledResult;
             }
             catch (Exception ex)
             {

@@ -28,6 +28,7 @@ namespace MeldaLia
                 if (_hasHandle == false)
                 {
                     Logging.Error("FileLocker error: Timeout waiting for exclusive access on SingleInstance");
+                    _mutex.Close();
                     throw new TimeoutException("Timeout waiting for exclusive access on SingleInstance");
                 }
             }

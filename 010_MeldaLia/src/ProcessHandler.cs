@@ -53,6 +53,7 @@ namespace MeldaLia
                 if (!tsProcess.HasExited)
                 {
                     tsProcess.Kill();
+                    tsProcess.WaitForExit();
                 }
 
                 exitCode = tsProcess.ExitCode;

@@ -27,6 +27,10 @@ namespace MeldaLia
                 {
                     Logging.Exception(ex);
                 }
+                finally
+                {
+                    process.Dispose();
+                }
             }
             return false;
         }

@@ -50,6 +50,7 @@ namespace MeldaLia
                 if (value != _productName)
                 {
                     _productName = value;
+                    _productAndVersion = new KeyValuePair<string, string>(_productName, _currentVersion);
                     if (!_defaultConstruction)
                     {
                         Logging.Info(string.Format(CultureInfo.InvariantCulture, "ProductSettingViewModel: ProductName = {0}", _productName));

@@ -68,6 +68,7 @@ namespace MeldaLia
                     if (!_defaultConstruction)
                     {
                         Logging.Info(string.Format(CultureInfo.InvariantCulture, "ProductSettingViewModel: ProductName = {0}", _productName));
+                        _productAndVersion = new KeyValuePair<string, string>(_productName, _currentVersion);
                         UpdateValuesFromTheSettingsFile();
                     }
                 }
@@ -327,7 +328,7 @@ namespace MeldaLia
                         //Need to set the permissions so that TSCP and apps can read and write this file
                         FileSecurity fSecurity = File.GetAccessControl(settingFilePath);
                         SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
-                        fSecurity.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow));
+                        fSecurity.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.Modify, AccessControlType.Allow));
                         File.SetAccessControl(settingFilePath, fSecurity);
 
                         _settingsFileSaved = true;

@@ -317,7 +317,7 @@ namespace MeldaLia
             catch (System.Xml.XmlException ex)
             {
                 // File is empty so we'll create it
-                if (string.Compare(ex.Message, "Root element is missing.", StringComparison.Ordinal) != 0)
+                if (new FileInfo(settingFilePath).Length != 0)
                 {
                     throw;
                 }
@@ -332,7 +332,7 @@ namespace MeldaLia
             //Need to set the permissions so that TSCP and products can read and write to this file
             var fSecurity = File.GetAccessControl(settingFilePath);
             var sid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
-            fSecurity.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow));
+            fSecurity.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.Modify, AccessControlType.Allow));
             File.SetAccessControl(settingFilePath, fSecurity);
 
             return xmlDocument;
@@ -395,9 +395,9 @@ namespace MeldaLia
                     Directory.CreateDirectory(path);
                     var dSecurity = Directory.GetAccessControl(path);
 
-                    //Need to set the permissions so that TSCP and products can read and write to this folder
+                    //Need to set the permissions so that TSCP and products can read this folder; the settings files grant them writing
                     var sid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
-                    dSecurity.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.FullControl, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
+                    dSecurity.AddAccessRule(new FileSystemAccessRule(sid, FileSystemRights.ReadAndExecute, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
                     Directory.SetAccessControl(path, dSecurity);
                 }
                 catch (UnauthorizedAccessException exception)

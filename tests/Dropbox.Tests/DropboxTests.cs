@@ -244,6 +244,8 @@ namespace Dropbox.Tests
 			PreferencesManager.Preferences.UploadFolderName = "Clips";
 			PreferencesManager.Preferences.PromptForSettings = false;
 			Assert.True(PreferencesManager.Write());
+			PreferencesManager.Initialize(PreferencesDirectory);
+			Assert.True(PreferencesManager.Write()); // a write before any read keeps what was saved
 
 			PreferencesManager.Initialize(PreferencesDirectory);
 			Assert.Equal("Clips", PreferencesManager.Preferences.UploadFolderName);

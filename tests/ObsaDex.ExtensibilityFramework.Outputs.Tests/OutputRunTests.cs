@@ -93,7 +93,8 @@ namespace ObsaDex.ExtensibilityFramework.Outputs.Tests
 			Assert.Equal(FileFormat.JPEG, FileFormatUtils.GetFileFormatFromExtension(".jpeg"));
 			Assert.Equal(FileFormat.GIF, FileFormatUtils.GetFileFormatFromExtension(".gif"));
 			Assert.Equal(FileFormat.MP4, FileFormatUtils.GetFileFormatFromExtension(".mp4"));
-			Assert.Equal(default(FileFormat), FileFormatUtils.GetFileFormatFromExtension(".unknown")); // reads every format's description
+			Assert.Equal(FileFormat.PNG, FileFormatUtils.GetFileFormatFromExtension(".PNG"));
+			Assert.Throws<ArgumentException>(() => FileFormatUtils.GetFileFormatFromExtension(".unknown")); // reads every format's description
 
 			Assert.Equal(new[] { ".tif", ".tiff" }, FileFormat.TIFF.GetExtensions());
 			Assert.True(FileFormat.MP4.IsOfType(FileFormatType.Video));

@@ -225,6 +225,8 @@ namespace Dropbox
 					var wrapper = new NativeWindow();
 					wrapper.AssignHandle(Context.GetParentWindowHwnd());
 					dRes = window.ShowDialog(wrapper);
+					wrapper.ReleaseHandle();
+					window.Dispose();
 				}
 			}));
 		}

@@ -95,6 +95,7 @@ namespace Dropbox
                 var win32Handle = new NativeWindow();
 				win32Handle.AssignHandle(parentHandle);
 				browserDialog.ShowDialog(win32Handle);
+				win32Handle.ReleaseHandle();
 		    }));
 		    // Login's result depends only on whether SaveLoginInfo created a client while the
 		    // modal dialog was open.

@@ -29,7 +29,7 @@ namespace OutputUtils
 				// which callers can reuse as the next default location.
 				newFile = theSaveFileDialog.FileName;				
 				fileSaveLocation = System.IO.Directory.GetParent(newFile).FullName;
-				System.IO.File.Copy(originalFile, newFile);
+				System.IO.File.Copy(originalFile, newFile, true);
 				return true;
 			}
 

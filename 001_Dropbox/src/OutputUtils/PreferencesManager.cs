@@ -67,6 +67,9 @@ namespace OutputUtils
 					directory.Create();
 				}
 
+				// Taking Preferences before the file is opened and truncated means a Write before any
+				// read loads the saved file first, so the object serialized is never null.
+				T preferences = Preferences;
 				using (Stream outStream = File.Open(_xmlFilePath, FileMode.Create, FileAccess.Write))
 				{
 					var writerSettings = new XmlWriterSettings
@@ -79,9 +82,7 @@ namespace OutputUtils
 					XmlSerializer serializer = new XmlSerializer(typeof(T));
 					using (XmlWriter writer = XmlWriter.Create(outStream, writerSettings))
 					{
-						// Writing through Preferences rather than the field means a Write before
-						// any read loads the file first, so the object serialized is never null.
-						serializer.Serialize(writer, Preferences);
+						serializer.Serialize(writer, preferences);
 					}
 				}
 				return true;

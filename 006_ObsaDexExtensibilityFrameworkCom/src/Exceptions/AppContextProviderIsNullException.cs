@@ -22,6 +22,7 @@ namespace ObsaDex.ExtensibilityFramework.Composition.Exceptions
 		protected AppContextProviderIsNullException(
 			SerializationInfo info,
 			StreamingContext context)
+			: base(info, context)
 		{
 		}
 	}

@@ -69,7 +69,7 @@ namespace ExtraSteps
                         Verb = "runas",
                     };
 
-                    var proc = new System.Diagnostics.Process {StartInfo = startInfo};
+                    using var proc = new System.Diagnostics.Process {StartInfo = startInfo};
                     proc.Start();
                     proc.WaitForExit();
                     if (proc.ExitCode != 0)

@@ -127,10 +127,15 @@ namespace RecorderUI.Behaviors
             base.OnDetaching();
 
             SystemEvents.DisplaySettingsChanged -= UpdatePositionHandler;
+            if (SelectionRect != null)
+            {
+                SelectionRect.PropertyChanged -= UpdatePositionHandler;
+            }
 
             if (AssociatedObject == null) return;
             AssociatedObject.Unloaded -= AssociatedObject_Unloaded;
             AssociatedObject.SizeChanged -= UpdatePositionHandler;
+            AssociatedObject.LocationChanged -= AssociatedObject_LocationChanged;
 
         }
 
