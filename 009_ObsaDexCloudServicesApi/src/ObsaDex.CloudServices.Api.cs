@@ -288,6 +288,12 @@ namespace ObsaDex.CloudServices.Api.SystemWrapper
         public void Initialize(Stream stream)
         {
             MemoryStreamInstance = stream as MemoryStream;
+            if (MemoryStreamInstance == null)
+            {
+                MemoryStreamInstance = new MemoryStream();
+                stream.CopyTo(MemoryStreamInstance);
+                MemoryStreamInstance.Position = 0;
+            }
         }
 
         public MemoryStreamWrap(MemoryStream memoryStream)

@@ -342,6 +342,56 @@ namespace ObsaDex.CloudServices.Api.Tests
 		}
 
 		[Fact]
+		public void CreateAssetRequestWritesAndReadsMonthDayYearDatesWhateverTheCulture()
+		{
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				var request = new ObsaDex.CloudServices.Api.Models.AssetService.CreateAssetRequest { StartDate = new DateTime(2026, 3, 1), End = "03/31/2026" };
+				Assert.Equal("03/01/2026", request.Start);
+				Assert.Equal(new DateTime(2026, 3, 31), request.EndDate);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		/// <summary>A stream that gives at most three bytes a read, as network and buffered streams may.</summary>
+		private sealed class Trickle : IReadOnlyStreamWrap
+		{
+			private readonly MemoryStreamWrap _bytes;
+			public Trickle(byte[] bytes) => _bytes = new MemoryStreamWrap(bytes);
+			public long Length => _bytes.Length;
+			public int Read(byte[] buffer, int offset, int count) => _bytes.Read(buffer, offset, Math.Min(count, 3));
+			public void Close() { }
+			public void Dispose() { }
+		}
+
+		[Fact]
+		public async Task ChunksAreUploadedWholeFromAStreamThatGivesAFewBytesARead()
+		{
+			using (var server = Server.Start())
+			{
+				var storage = new ObsaDexStorageApi(SignIn(server), server.BaseUrl);
+				var files = server.Service<StandInServer.CloudServices>().Files;
+				var bytes = System.Text.Encoding.ASCII.GetBytes("0123456789");
+				var single = (await storage.NewUploadAsync(new NewUploadDetails("one.bin"))).FileId;
+				await storage.UploadFileChunkAsync(single, 0, new Trickle(bytes), bytes.Length);
+				var multiple = (await storage.NewUploadAsync(new NewUploadDetails("two.bin"))).FileId;
+				await storage.UploadFileChunkMultipleAsync(multiple, new Dictionary<ChunkMetadata, IReadOnlyStreamWrap>
+				{
+					{ new ChunkMetadata { Index = 0, SizeInBytes = 6 }, new Trickle(bytes.Take(6).ToArray()) },
+					{ new ChunkMetadata { Index = 1, SizeInBytes = 4 }, new Trickle(bytes.Skip(6).ToArray()) }
+				});
+
+				Assert.Equal(bytes, files[single].Chunks[0]);
+				Assert.Equal(bytes, files[multiple].Chunks[0].Concat(files[multiple].Chunks[1]));
+			}
+		}
+
+		[Fact]
 		public async Task ExpectedChunksGoToTheCompleteCallOfTheStorageApiThatTheFactoryBinds()
 		{
 			using (var server = Server.Start())

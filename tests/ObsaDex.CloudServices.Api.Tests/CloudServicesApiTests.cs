@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using ObsaDex.CloudServices.Api.Apis;
 using ObsaDex.CloudServices.Api.Apis.Errors;
 using ObsaDex.CloudServices.Api.Apis.Library;
+using ObsaDex.CloudServices.Api.Apis.Library.Model;
 using ObsaDex.CloudServices.Api.Apis.Library.Ramone;
 using ObsaDex.CloudServices.Api.Apis.Presentation;
 using ObsaDex.CloudServices.Api.OAuth;
@@ -117,6 +118,15 @@ namespace ObsaDex.CloudServices.Api.Tests
 			using (var capture = new Capture(409, "{\"message\":\"busy\"}", "Link", "<https://auth.example/other>; rel=next"))
 			{
 				await Assert.ThrowsAsync<LibraryApiException>(() => new LibraryApi(null, new ApiConfig(capture.Url)).GetUserDestinationsAsync());
+			}
+		}
+
+		[Fact]
+		public async Task APublishDetailKeepsThePublishTypeThatTheServiceSent()
+		{
+			using (var capture = new Capture(200, "{\"PublishId\":\"p1\",\"Title\":\"Docs\",\"PublishType\":\"Folder\"}"))
+			{
+				Assert.Equal(PublishType.Folder, (await new LibraryApi(null, new ApiConfig(capture.Url)).GetPublishAsync("library", "p1")).PublishType);
 			}
 		}
 

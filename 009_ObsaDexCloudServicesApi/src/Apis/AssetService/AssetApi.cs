@@ -69,7 +69,7 @@ namespace ObsaDex.CloudServices.Api.Apis.AssetService
             var resource = string.Format("assets/{0}", collectionName);
             if( !string.IsNullOrWhiteSpace(filter) )
             {
-                resource = string.Format("{0}?filter={1}", resource, filter);
+                resource = string.Format("{0}?filter={1}", resource, Uri.EscapeDataString(filter));
             }
 
             var request = new RestRequest

@@ -357,9 +357,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Library
 
                     HandleErrorResponses(response, HttpStatusCode.OK);
                     VerifyDeserializationSuccess(response, HttpStatusCode.OK);
-                    // PublishType is overwritten with File on every successful result, whatever
-                    // value the service sent.
-                    response.Data.PublishType = Model.PublishType.File;
+                    // A publish whose type the service did not send is taken to be a File.
+                    if (response.Data.PublishType == Model.PublishType.NotSet)
+                    {
+                        response.Data.PublishType = Model.PublishType.File;
+                    }
                     return response.Data;
                 });
         }

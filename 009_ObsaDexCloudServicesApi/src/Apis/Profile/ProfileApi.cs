@@ -131,9 +131,14 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile
 
                 var profile = new UserProfile(tsid, profileName);
 
-                //Map each of the JSON objects returned into a Dictionary entry in the data attribute
+                //Map each of the JSON objects returned, but the obsaDexId, into a Dictionary entry in the data attribute
                 foreach (var entry in data)
                 {
+                    if (entry.Key == "obsaDexId")
+                    {
+                        continue;
+                    }
+
                     var key = entry.Key;
                     var profileItem = ProfileApi.AsProfileItem(entry.Value);
 

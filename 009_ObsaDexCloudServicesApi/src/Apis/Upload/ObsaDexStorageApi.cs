@@ -203,7 +203,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 			request.AddUrlSegment("FileId", id);
 			request.AddParameter("chunkIndex", chunkIndex.ToString(), ParameterType.GetOrPost);
 			byte[] buffer = new byte[sizeInBytes];
-			stream.Read(buffer, 0, sizeInBytes);
+			int read = 0, result;
+			while (read < sizeInBytes && (result = stream.Read(buffer, read, sizeInBytes - read)) > 0)
+			{
+				read += result;
+			}
 			request.AddFile("chunkData", buffer, "chunkData");
 			request.ContentCollectionMode = ContentCollectionMode.MultiPartForFileParameters; // Important, JSON default do NOT work with REST Multipart encoding & boundaries
 
@@ -233,7 +237,11 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 				var key = string.Format("chunkData.{0}", pair.Key.Index);
 				var length = pair.Key.SizeInBytes;
 				byte[] buffer = new byte[length];
-				pair.Value.Read(buffer, 0, length);
+				int read = 0, result;
+				while (read < length && (result = pair.Value.Read(buffer, read, length - read)) > 0)
+				{
+					read += result;
+				}
 				request.AddFile(key, buffer, key);
 			}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace ObsaDex.CloudServices.Api.Models.AssetService
@@ -12,14 +13,14 @@ namespace ObsaDex.CloudServices.Api.Models.AssetService
 
 	    public string Start
 	    {
-		    get { return String.Format("{0:MM/dd/yyyy}", StartDate); }
-		    set { StartDate = DateTime.Parse(value); }
+		    get { return String.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", StartDate); }
+		    set { StartDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
 	    }
 
 	    public string End
 	    {
-		    get { return String.Format("{0:MM/dd/yyyy}", EndDate); }
-		    set { EndDate = DateTime.Parse(value); }
+		    get { return String.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", EndDate); }
+		    set { EndDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
 	    }
 
 	    [JsonIgnore]
