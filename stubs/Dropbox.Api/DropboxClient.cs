@@ -1,5 +1,5 @@
 // Stand-in for the Dropbox.Api NuGet package (the Dropbox SDK), which is not served here: only the members that
-// 001_Dropbox calls, written from those callers. It talks HTTP with Json.NET to the base URL in
+// Dropbox calls, written from those callers. It talks HTTP with Json.NET to the base URL in
 // DropboxApiSettings.BaseUrl, which points at stubs/StandInServer (Dropbox.cs).
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the Dropbox.Api package's file routes and types (namespace Dropbox.Api.Files): only what
-// 001_Dropbox calls, written from its callers, sent to the stand-in server (stubs/StandInServer/Dropbox.cs).
+// Dropbox calls, written from its callers, sent to the stand-in server (stubs/StandInServer/Dropbox.cs).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for the Dropbox.Api package's user routes and types (namespace Dropbox.Api.Users): only what
-// 001_Dropbox calls, written from its callers, sent to the stand-in server (stubs/StandInServer/Dropbox.cs).
+// Dropbox calls, written from its callers, sent to the stand-in server (stubs/StandInServer/Dropbox.cs).
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
