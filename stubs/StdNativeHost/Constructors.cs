@@ -1,4 +1,4 @@
-// Stand-in for the native editor host of 016_StdNative (not rebuilt): constructors and destructors of
+// Stand-in for the native editor host of StdNative (not rebuilt): constructors and destructors of
 // the generated native classes. A constructor clears the object and makes its strings empty; a
 // destructor frees the strings, vectors and objects that the class owns.
 using ATL;

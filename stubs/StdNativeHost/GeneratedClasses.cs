@@ -1,4 +1,4 @@
-// Stand-in for the native editor host of 016_StdNative (not rebuilt): its generated native classes.
+// Stand-in for the native editor host of StdNative (not rebuilt): its generated native classes.
 // Data classes are value types of the sizes Module1 allocates, a vtable slot first; the fields are
 // those the settings conversion fills. Interfaces, wrappers and releasers are opaque native objects.
 using System.Runtime.InteropServices;

@@ -1,4 +1,4 @@
-// Stand-in for the native editor host of 016_StdNative (not rebuilt): the native functions that Module1
+// Stand-in for the native editor host of StdNative (not rebuilt): the native functions that Module1
 // calls (operator new/delete, the C++ runtime's allocation, CString, vector and std::function pieces,
 // the generated classes' constructors and destructors, VARIANT and HRESULT helpers, the native sinks of
 // the .NET events). Memory goes through Marshal.AllocHGlobal/FreeHGlobal, COM values through Marshal,

@@ -1,4 +1,4 @@
-// Stand-in for the native editor host of 016_StdNative (not rebuilt): the C++ standard-library,
+// Stand-in for the native editor host of StdNative (not rebuilt): the C++ standard-library,
 // ATL/COM and msclr value types that the interop layer reaches through pointers. Each is a plain
 // value type of the size the code implies; it holds raw bytes that the functions in NativeHost.cs read.
 global using OutputManagerHandle = MsclrSupport.StringPinHolder;

@@ -1,4 +1,4 @@
-// Stand-in for the native editor host of 016_StdNative (not rebuilt): the native sinks of the .NET
+// Stand-in for the native editor host of StdNative (not rebuilt): the native sinks of the .NET
 // events. A sink object is {vtable, gcroot of the .NET object, gcroot of its delegate proxy, the
 // std::function of the native handler}; the proxy's callback lands in the *_marshal function, which
 // calls that handler.
