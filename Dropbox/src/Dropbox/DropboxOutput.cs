@@ -130,8 +130,8 @@ namespace Dropbox
 				uploadName = preferences.FileName == "" ? Resources.DefaultEmptyFileName : preferences.FileName;
 			}
 
-			SpaceUsage userInfo = null;
-			bool success = RequestManager.DoRequest(() => userInfo = client.Users.GetSpaceUsageAsync().Result);
+			SpaceUsage spaceUsage = null;
+			bool success = RequestManager.DoRequest(() => spaceUsage = client.Users.GetSpaceUsageAsync().Result);
 			if (!success)
 			{
 				return FailedResult(Resources.ErrorDropboxCommunicatingBody);
@@ -139,8 +139,8 @@ namespace Dropbox
 			// The allocation is either individual or team, and the limit is read from whichever
 			// case applies. The upload is refused only when used space has reached that limit, so
 			// any remaining space lets it proceed.
-			var quota = userInfo.Allocation.IsIndividual ? userInfo.Allocation.AsIndividual.Value.Allocated : userInfo.Allocation.AsTeam.Value.Allocated;
-			if (userInfo.Used >= quota)
+			var quota = spaceUsage.Allocation.IsIndividual ? spaceUsage.Allocation.AsIndividual.Value.Allocated : spaceUsage.Allocation.AsTeam.Value.Allocated;
+			if (spaceUsage.Used >= quota)
 			{
 				return FailedResult(Resources.ErrorDropboxNoSpace);
 			}
