@@ -52,7 +52,7 @@ namespace Dropbox
 		}
 
 		[DllImport("wininet.dll")]
-		private static extern bool InternetGetConnectedState(out int Description, int ReservedValue);
+		private static extern bool InternetGetConnectedState(out int flags, int reserved);
 
 		protected override void OnInitialized()
 		{
@@ -265,8 +265,8 @@ namespace Dropbox
 		#region Helper Methods
 		private static bool IsConnectedToInternet()
 		{
-			int Desc;
-			return InternetGetConnectedState(out Desc, 0);
+			int flags;
+			return InternetGetConnectedState(out flags, 0);
 		}
 
 		public static List<OutputResultInfo> CancelledResult { get { return new List<OutputResultInfo> { new OutputResultInfo { Result = OutputResult.Cancelled } }; } }
