@@ -12,7 +12,7 @@ using ObsaDex.ExtensibilityFramework.Outputs;
 namespace Examples
 {
 	/// <summary>
-	/// The parts of the Dropbox output plug-in (001) that run without WPF, signed in with a stored token against the
+	/// The parts of the Dropbox output plug-in that run without WPF, signed in with a stored token against the
 	/// stand-in server: <c>dropbox &lt;serverUrl&gt; &lt;accessToken&gt; account | folders | upload &lt;file&gt; [name]</c>.
 	/// </summary>
 	public static class DropboxExample

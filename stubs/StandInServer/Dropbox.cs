@@ -1,4 +1,4 @@
-// Stand-in for the Dropbox HTTP API that 001 (through the stubs/Dropbox.Api stand-in) calls: the RPC routes
+// Stand-in for the Dropbox HTTP API that the Dropbox output (through the stubs/Dropbox.Api stand-in) calls: the RPC routes
 // (POST /2/..., JSON body) and content routes (POST /2/files/upload_session/..., Dropbox-API-Arg header, bytes
 // as the body), answered from folders and files kept in memory per account, with path/not_found and
 // path/conflict as 409s. Sign-in is not rebuilt: GET /oauth2/authorize opens a new account and redirects to
