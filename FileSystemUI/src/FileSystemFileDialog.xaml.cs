@@ -29,7 +29,7 @@ namespace FileSystemUI
         {
             IntPtr hwnd = new WindowInteropHelper(this).Handle;
             var value = GetWindowLong(hwnd, GWL_STYLE);
-            SetWindowLong(hwnd, GWL_STYLE, (int)(value & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX));
+            SetWindowLong(hwnd, GWL_STYLE, value & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX);
         }
 
         public enum FileDialogResult
