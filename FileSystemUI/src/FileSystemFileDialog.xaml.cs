@@ -294,13 +294,13 @@ namespace FileSystemUI
                         }
                     }
 
-                    var columnHeader = headerClicked.Column.Header as string;
+                    var headerText = headerClicked.Column.Header as string;
                     string sortBy = string.Empty;
-                    if (columnHeader == Properties.Resources.COLUMN_TITLE)
+                    if (headerText == Properties.Resources.COLUMN_TITLE)
                         sortBy = "Name";
-                    else if (columnHeader == Properties.Resources.COLUMN_FILESIZE)
+                    else if (headerText == Properties.Resources.COLUMN_FILESIZE)
                         sortBy = "FileSizeAsDouble";
-                    else if (columnHeader == Properties.Resources.COLUMN_LASTMODIFIEDDATE)
+                    else if (headerText == Properties.Resources.COLUMN_LASTMODIFIEDDATE)
                         sortBy = "LastModifiedDate";
 
                     SortItemsList(sortBy, direction);
@@ -330,13 +330,13 @@ namespace FileSystemUI
             if (IsImportMode)
                 return;
 
-            var treeView = FileTreeView.SelectedItem as FileSystemFolderViewModel;
-            if (treeView == null)
+            var selectedFolder = FileTreeView.SelectedItem as FileSystemFolderViewModel;
+            if (selectedFolder == null)
                 return;
 
-            if (!SelectedItems.Contains(treeView))
+            if (!SelectedItems.Contains(selectedFolder))
             {
-                SelectFolderViewModel(treeView);
+                SelectFolderViewModel(selectedFolder);
             }
         }
 
