@@ -16,7 +16,7 @@ namespace RecorderUI
         public event ResizeMessage OnHwndHostResize;
 
         [StructLayout(LayoutKind.Explicit)]
-        private struct TestUnion
+        private struct LParamWords
         {
             [FieldOffset(0)]
             public int Number;
@@ -102,11 +102,11 @@ namespace RecorderUI
             {
                 var resizeMsg = this.OnHwndHostResize;
 
-                TestUnion test;
-                test.Low = 0;
-                test.High = 0;
-                test.Number = (int)lParam;
-                ResizeMessageEventArgs args = new ResizeMessageEventArgs() { Width = test.Low, Height = test.High };
+                LParamWords size;
+                size.Low = 0;
+                size.High = 0;
+                size.Number = (int)lParam;
+                ResizeMessageEventArgs args = new ResizeMessageEventArgs() { Width = size.Low, Height = size.High };
                 resizeMsg?.Invoke(this, args);
             }
 
