@@ -72,7 +72,7 @@ namespace RecorderUI
             {
                 this._hWndParent = parentHwnd;
                 this.PreviewHwnd = User32.CreateWindowEx(
-                    (uint)0x80,
+                    0x80,
                     "Static",
                     "",
                     (int)(WindowStyles.WS_CHILD | WindowStyles.WS_VISIBLE | WindowStyles.WS_CLIPCHILDREN),
