@@ -154,8 +154,8 @@ namespace RecorderUI.Behaviors
 					{
 						newY = ((!(mousePostion.Y < fixedPinnedPoint.Y)) ? fixedPinnedPoint.Y : (fixedPinnedPoint.Y - heightNew));
 					}
-					Rect absoluteRecordingAreaNew2 = new Rect(newX, newY, widthNew, heightNew);
-					_behavior.ElementPosition = _screenBounds.FitInsideVirtualScreenPixels(absoluteRecordingAreaNew2);
+					Rect absoluteRecordingAreaNew = new Rect(newX, newY, widthNew, heightNew);
+					_behavior.ElementPosition = _screenBounds.FitInsideVirtualScreenPixels(absoluteRecordingAreaNew);
 				}
 			}
 		}
