@@ -109,8 +109,7 @@ namespace RecorderUI
                 return;
             }
 
-            var win = this._recordingWindow.OwnedWindows[0];
-            win?.Activate();
+            this._recordingWindow.OwnedWindows[0]?.Activate();
         }
 
         public object DataContext

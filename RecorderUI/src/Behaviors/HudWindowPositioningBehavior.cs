@@ -167,8 +167,7 @@ namespace RecorderUI.Behaviors
             {
                 currentScaleTransform = new ScaleTransform(1,1);
             }
-            var size = new Size(scaledSize.Width / currentScaleTransform.ScaleX,scaledSize.Height / currentScaleTransform.ScaleY);
-            return size;
+            return new Size(scaledSize.Width / currentScaleTransform.ScaleX,scaledSize.Height / currentScaleTransform.ScaleY);
         }
 
         private void UpdatePosition()
