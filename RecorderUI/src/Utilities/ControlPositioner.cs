@@ -122,13 +122,13 @@ namespace RecorderUI.Utilities
         public Point GetMinimizedPosition(Rect selectRect, Size sizeOfControl)
         {
             //// In the case of multi monitors, expose the minimized controls on the display in which the recording began
-            var windows = from r in this._screenRectanglesRetriever.GetScreensWorkingAreas()
+            var workingAreas = from r in this._screenRectanglesRetriever.GetScreensWorkingAreas()
                           select new Rect(r.X, r.Y, r.Width, r.Height);
-            foreach (var window in windows)
+            foreach (var workingArea in workingAreas)
             {
-                if (window.IntersectsWith(selectRect))
+                if (workingArea.IntersectsWith(selectRect))
                 {
-                    selectRect.Intersect(window);
+                    selectRect.Intersect(workingArea);
                 }
             }
 
