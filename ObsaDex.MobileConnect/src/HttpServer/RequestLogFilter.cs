@@ -13,8 +13,8 @@ namespace ObsaDex.MobileConnect.HttpServer {
                 var remoteEndpoint = (RemoteEndpointMessageProperty)requestEndpoint;
                 var loggingAgent = DependencyContainer.Resolve<ILoggingAgent>();
                 var method = actionContext.Request.Method.ToString();
-                var ipAddress = actionContext.Request.RequestUri.ToString();
-                loggingAgent.Log(string.Format("{0} {1} {2}", remoteEndpoint.Address, method, ipAddress));
+                var requestUri = actionContext.Request.RequestUri.ToString();
+                loggingAgent.Log(string.Format("{0} {1} {2}", remoteEndpoint.Address, method, requestUri));
 			}
 		}
     }
