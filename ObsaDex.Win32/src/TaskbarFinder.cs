@@ -21,8 +21,8 @@ public class TaskbarFinder
 	{
 		var lpClassName = new StringBuilder(250);
 		User32.GetClassName(hWnd, lpClassName, lpClassName.Capacity);
-		string javaWindowClassName = lpClassName.ToString();
-		bool isTaskbar = javaWindowClassName == "Shell_TrayWnd" || javaWindowClassName == "Shell_SecondaryTrayWnd";
+		string windowClassName = lpClassName.ToString();
+		bool isTaskbar = windowClassName == "Shell_TrayWnd" || windowClassName == "Shell_SecondaryTrayWnd";
 		if(isTaskbar)
 		{
 			Rect r = GetWindowRectangle(hWnd);
@@ -80,9 +80,9 @@ public class TaskbarFinder
 
 	private Rect GetWindowRectangle(IntPtr hWnd)
 	{
-		User32.GetWindowRect(hWnd, out RECT rawPoss);
+		User32.GetWindowRect(hWnd, out RECT windowRect);
 
-		return new Rect(rawPoss.Left, rawPoss.Top, rawPoss.Right - rawPoss.Left, rawPoss.Bottom - rawPoss.Top);
+		return new Rect(windowRect.Left, windowRect.Top, windowRect.Right - windowRect.Left, windowRect.Bottom - windowRect.Top);
 	}
 
 	private readonly Dictionary<int, TaskbarSide> _taskbars = new Dictionary<int, TaskbarSide>();
