@@ -21,7 +21,7 @@ namespace MeldaLia
         {
             using (new FileLocker(_timeToWaitForFile))
             {
-                var needToCreateInitialSettingForUpdater = false;
+                var updaterIsListed = false;
                 var settingsFileDocument = GetSettingsFileDocument();
                 var nodeList = settingsFileDocument.GetElementsByTagName("Product");
                 var listOfProducts = new DictionaryEntry[nodeList.Count];
@@ -40,11 +40,11 @@ namespace MeldaLia
 
                     if (string.Compare(productName, _internalUpdaterName, StringComparison.OrdinalIgnoreCase) == 0)
                     {
-                        needToCreateInitialSettingForUpdater = true; 
+                        updaterIsListed = true; 
                     }
                 }
 
-                if (nodeList.Count == 0 || !needToCreateInitialSettingForUpdater)
+                if (nodeList.Count == 0 || !updaterIsListed)
                 {
                     CreateInitialSettingsForUpdater();
                     return GetListOfProductsToCheck();
