@@ -104,9 +104,9 @@ namespace MeldaLia
                 }
 
                 xPath = string.Format(CultureInfo.InvariantCulture, "Settings/Product");
-                var node1 = doc.SelectNodes(xPath);
+                var productNodes = doc.SelectNodes(xPath);
 
-                if (node1 != null && node1.Count == 0)
+                if (productNodes != null && productNodes.Count == 0)
                 {
                     RemoveSettingsFileDocument(XmlType.ProductSetting, productKey); //remove the setting file whenever number of product node is 0
                     var installersPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ObsaDex\\Updater\\Installers";
@@ -153,31 +153,31 @@ namespace MeldaLia
             var xPath = string.Format(CultureInfo.InvariantCulture, "Settings/Product[@name={0}][@ver={1}]", ToXPathLiteral(productKey.Key), ToXPathLiteral(productKey.Value));
             var node = document.SelectSingleNode(xPath);
 
-            var document2 = new XmlDocument();
+            var valuesDocument = new XmlDocument();
             using (var reader = new StringReader(xml))
 	        {
-	            document2.Load(reader);
+	            valuesDocument.Load(reader);
 	            xPath = string.Format(CultureInfo.InvariantCulture, "Product");
-	            var node2 = document2.SelectSingleNode(xPath);
-	            if (node2 != null)
+	            var valuesNode = valuesDocument.SelectSingleNode(xPath);
+	            if (valuesNode != null)
 	            {
                     if (node != null)
 	                {
-	                    node.InnerXml = node2.InnerXml;
+	                    node.InnerXml = valuesNode.InnerXml;
 	                }
 	                else
 	                {
 	                    var element = document.CreateElement("Product");
 
-                        var attribute = document.CreateAttribute("name");
-	                    attribute.Value = productKey.Key;
+                        var nameAttribute = document.CreateAttribute("name");
+	                    nameAttribute.Value = productKey.Key;
 
-                        var attribute2 = document.CreateAttribute("ver");
-	                    attribute2.Value = productKey.Value;
+                        var versionAttribute = document.CreateAttribute("ver");
+	                    versionAttribute.Value = productKey.Value;
 
-	                    element.Attributes.Append(attribute);
-	                    element.Attributes.Append(attribute2);
-	                    element.InnerXml = node2.InnerXml;
+	                    element.Attributes.Append(nameAttribute);
+	                    element.Attributes.Append(versionAttribute);
+	                    element.InnerXml = valuesNode.InnerXml;
 
                         var documentElement = document.DocumentElement;
 	                    if (documentElement != null)
