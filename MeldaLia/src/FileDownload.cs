@@ -177,10 +177,10 @@ namespace MeldaLia
                 {
                     while (dataDownloaded < _totalSize && !_backgroundDownloader.CancellationPending)
                     {
-                        var napperStream = response.GetResponseStream();
-                        if (napperStream != null)
+                        var responseStream = response.GetResponseStream();
+                        if (responseStream != null)
                         {
-                            var bytesSize = napperStream.Read(transferPackage, 0, _transferPackageSize);
+                            var bytesSize = responseStream.Read(transferPackage, 0, _transferPackageSize);
                             if (bytesSize == 0)
                             {
                                 break;

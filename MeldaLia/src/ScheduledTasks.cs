@@ -47,9 +47,9 @@ namespace MeldaLia
 
 					var location = Assembly.GetCallingAssembly().Location;
 					var directory = Path.GetDirectoryName(location);
-					using (var etaAction = new ExecAction(location, "all", directory))
+					using (var execAction = new ExecAction(location, "all", directory))
 					{
-						td.Actions.Add(etaAction);
+						td.Actions.Add(execAction);
 					}
 
 					ts.RootFolder.RegisterTaskDefinition(taskName, td);
