@@ -8,12 +8,10 @@ namespace MeldaLia
     {
         public static string ComputeSHA1Hash(string fileName)
         {
-            string hashString;
             using (var sha1 = new SHA1CryptoServiceProvider())
             {
-                hashString = ComputeHash(fileName, sha1);
+                return ComputeHash(fileName, sha1);
             }
-            return hashString;
         }
 
         private static string ComputeHash(string fileName, HashAlgorithm hashAlgorithm)
