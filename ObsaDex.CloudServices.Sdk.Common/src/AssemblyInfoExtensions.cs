@@ -15,11 +15,11 @@ namespace ObsaDex.CloudServices.Sdk.Common
 
         public static string GetVersion(this Assembly assembly)
         {
-            var informalVersionAttribute =
+            var informationalVersionAttribute =
                 assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>();
-            if (informalVersionAttribute != null)
+            if (informationalVersionAttribute != null)
             {
-                return informalVersionAttribute.InformationalVersion;
+                return informationalVersionAttribute.InformationalVersion;
             }
 
             var assemblyName = assembly.GetName();
