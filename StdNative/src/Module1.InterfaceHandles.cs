@@ -26,7 +26,7 @@ internal unsafe partial class Module1
     internal static unsafe IAboutDialog* PassAboutDialogPointer(IAboutDialog* self, IAboutDialog* other) => self;
     internal static unsafe string CreateStringFromChars(char* _src, ulong _count)
     {
-        if (_count > 0x7fffffff)
+        if (_count > int.MaxValue)
         {
             throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
         }
@@ -36,7 +36,7 @@ internal unsafe partial class Module1
     {
         var _count = (ulong)GetAtlStringLength(_from_obj);
         var _src = GetAtlStringBuffer(_from_obj);
-        if (_count > 0x7fffffff)
+        if (_count > int.MaxValue)
         {
             throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
         }
