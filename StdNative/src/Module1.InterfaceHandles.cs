@@ -48,7 +48,6 @@ internal unsafe partial class Module1
         {
             _com_issue_error(hr);
         }
-        return;
     }
     internal static unsafe _variant_t* AssignVariant(_variant_t* self, _variant_t* varSrc)
     {
@@ -104,13 +103,11 @@ internal unsafe partial class Module1
     }
     internal static unsafe sbyte* PeekDetailsHandle(MsclrSupport.interop.details.MarshalContext* self)
     {
-        var _result = *(long*)self;
-        return (sbyte*)(_result);
+        return (sbyte*)*(long*)self;
     }
     internal static unsafe void ReleaseDetailsHandle(MsclrSupport.interop.details.MarshalContext* self)
     {
         FreeNativeMemory((sbyte*)((*(long*)self)));
-        return;
     }
     internal static unsafe MsclrSupport.interop.details.MarshalContext* AllocateDetailsHandle(MsclrSupport.interop.details.MarshalContext* self, ulong _size)
     {
@@ -128,7 +125,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.HandleHolder* WriteAboutDialogHandle(MsclrSupport.HandleHolder* self, SnagitCommonDotNet.About.IAboutDialog _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -143,7 +140,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.StringPinHolder* WriteOutputManagerInteropHandle(MsclrSupport.StringPinHolder* self, SnagitCommonDotNet.Outputs.IOutputManagerInterop _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -158,7 +155,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.SafeHandleHolder* WriteOutputIdProviderHandle(MsclrSupport.SafeHandleHolder* self, SnagitCommonDotNet.Outputs.IOutputIdProvider _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -173,7 +170,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.TrackingHandleHolder* WriteSharingStateHandle(MsclrSupport.TrackingHandleHolder* self, SnagitCommonDotNet.Outputs.ISharingStateInterop _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -188,7 +185,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.DelegateHolder* WriteOutputterHandle(MsclrSupport.DelegateHolder* self, SnagitCommonDotNet.Outputs.IOutputterInterop _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -203,7 +200,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ArrayPinHolder* WriteOutputInstallerHandle(MsclrSupport.ArrayPinHolder* self, SnagitCommonDotNet.Outputs.IOutputInstallerInterop _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -218,7 +215,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.BoxHolder* WriteDotNetAppUtilsHandle(MsclrSupport.BoxHolder* self, SnagitCommonDotNet.Utilities.IDotNetAppUtils _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -233,7 +230,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ConstrainedHolder* WriteWindowUtilHandle(MsclrSupport.ConstrainedHolder* self, SnagitCommonDotNet.Utilities.IWindowUtil _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -248,7 +245,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.PinHolder* WriteFeatureSwitchHandle(MsclrSupport.PinHolder* self, SnagitCommonDotNet.FeatureSwitch.IFeatureSwitch _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -263,7 +260,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ObjectHolder* WriteRegistryConfigHandle(MsclrSupport.ObjectHolder* self, SnagitCommonDotNet.Registry.IRegistryConfig _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -278,7 +275,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.ReferenceHolder* WriteShareHistoryHandle(MsclrSupport.ReferenceHolder* self, SnagitCommonDotNet.ShareHistory.IShareHistoryInterop _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -293,7 +290,7 @@ internal unsafe partial class Module1
     }
     internal static unsafe MsclrSupport.InteriorPtrHolder* WriteToasterHandle(MsclrSupport.InteriorPtrHolder* self, SnagitCommonDotNet.IToasterInterop _ptr)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(_ptr));
+        var _value = (IntPtr)GCHandle.Alloc(_ptr);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
@@ -372,18 +369,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe AboutDialogGcHandle* StoreAboutDialogHandle(AboutDialogGcHandle* self, SnagitCommonDotNet.About.IAboutDialog t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasAboutDialogHandle(MsclrSupport.HandleHolder* self)
     {
-        return ((object)GetAboutDialogFromHandle((AboutDialogGcHandle*)self) != null);
+        return GetAboutDialogFromHandle((AboutDialogGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.HandleHolder* AssignAboutDialogHandle(MsclrSupport.HandleHolder* self, SnagitCommonDotNet.About.IAboutDialog _right)
     {
@@ -405,18 +401,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe OutputManagerHandle* StoreOutputManagerInteropHandle(OutputManagerHandle* self, SnagitCommonDotNet.Outputs.IOutputManagerInterop t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasOutputManagerInteropHandle(MsclrSupport.StringPinHolder* self)
     {
-        return ((object)GetOutputManagerInteropFromHandle((OutputManagerHandle*)self) != null);
+        return GetOutputManagerInteropFromHandle((OutputManagerHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.StringPinHolder* AssignOutputManagerInteropHandle(MsclrSupport.StringPinHolder* self, SnagitCommonDotNet.Outputs.IOutputManagerInterop _right)
     {
@@ -438,18 +433,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe OutputIdProviderGcHandle* StoreOutputIdProviderHandle(OutputIdProviderGcHandle* self, SnagitCommonDotNet.Outputs.IOutputIdProvider t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasOutputIdProviderHandle(MsclrSupport.SafeHandleHolder* self)
     {
-        return ((object)GetOutputIdProviderFromHandle((OutputIdProviderGcHandle*)self) != null);
+        return GetOutputIdProviderFromHandle((OutputIdProviderGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.SafeHandleHolder* AssignOutputIdProviderHandle(MsclrSupport.SafeHandleHolder* self, SnagitCommonDotNet.Outputs.IOutputIdProvider _right)
     {
@@ -471,18 +465,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe SharingStateGcHandle* StoreSharingStateHandle(SharingStateGcHandle* self, SnagitCommonDotNet.Outputs.ISharingStateInterop t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasSharingStateHandle(MsclrSupport.TrackingHandleHolder* self)
     {
-        return ((object)GetSharingStateFromHandle((SharingStateGcHandle*)self) != null);
+        return GetSharingStateFromHandle((SharingStateGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.TrackingHandleHolder* AssignSharingStateHandle(MsclrSupport.TrackingHandleHolder* self, SnagitCommonDotNet.Outputs.ISharingStateInterop _right)
     {
@@ -504,18 +497,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe OutputterGcHandle* StoreOutputterHandle(OutputterGcHandle* self, SnagitCommonDotNet.Outputs.IOutputterInterop t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasOutputterHandle(MsclrSupport.DelegateHolder* self)
     {
-        return ((object)GetOutputterFromHandle((OutputterGcHandle*)self) != null);
+        return GetOutputterFromHandle((OutputterGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.DelegateHolder* AssignOutputterHandle(MsclrSupport.DelegateHolder* self, SnagitCommonDotNet.Outputs.IOutputterInterop _right)
     {
@@ -537,18 +529,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe OutputInstallerGcHandle* StoreOutputInstallerHandle(OutputInstallerGcHandle* self, SnagitCommonDotNet.Outputs.IOutputInstallerInterop t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasOutputInstallerHandle(MsclrSupport.ArrayPinHolder* self)
     {
-        return ((object)GetOutputInstallerFromHandle((OutputInstallerGcHandle*)self) != null);
+        return GetOutputInstallerFromHandle((OutputInstallerGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.ArrayPinHolder* AssignOutputInstallerHandle(MsclrSupport.ArrayPinHolder* self, SnagitCommonDotNet.Outputs.IOutputInstallerInterop _right)
     {
@@ -570,18 +561,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe DotNetAppUtilsGcHandle* StoreDotNetAppUtilsHandle(DotNetAppUtilsGcHandle* self, SnagitCommonDotNet.Utilities.IDotNetAppUtils t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasDotNetAppUtilsHandle(MsclrSupport.BoxHolder* self)
     {
-        return ((object)GetDotNetAppUtilsFromHandle((DotNetAppUtilsGcHandle*)self) != null);
+        return GetDotNetAppUtilsFromHandle((DotNetAppUtilsGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.BoxHolder* AssignDotNetAppUtilsHandle(MsclrSupport.BoxHolder* self, SnagitCommonDotNet.Utilities.IDotNetAppUtils _right)
     {
@@ -603,18 +593,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe WindowUtilGcHandle* StoreWindowUtilHandle(WindowUtilGcHandle* self, SnagitCommonDotNet.Utilities.IWindowUtil t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasWindowUtilHandle(MsclrSupport.ConstrainedHolder* self)
     {
-        return ((object)GetWindowUtilFromHandle((WindowUtilGcHandle*)self) != null);
+        return GetWindowUtilFromHandle((WindowUtilGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.ConstrainedHolder* AssignWindowUtilHandle(MsclrSupport.ConstrainedHolder* self, SnagitCommonDotNet.Utilities.IWindowUtil _right)
     {
@@ -636,18 +625,17 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe FeatureSwitchGcHandle* StoreFeatureSwitchHandle(FeatureSwitchGcHandle* self, SnagitCommonDotNet.FeatureSwitch.IFeatureSwitch t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasFeatureSwitchHandle(MsclrSupport.PinHolder* self)
     {
-        return ((object)GetFeatureSwitchFromHandle((FeatureSwitchGcHandle*)self) != null);
+        return GetFeatureSwitchFromHandle((FeatureSwitchGcHandle*)self) != null;
     }
     internal static unsafe MsclrSupport.PinHolder* AssignFeatureSwitchHandle(MsclrSupport.PinHolder* self, SnagitCommonDotNet.FeatureSwitch.IFeatureSwitch _right)
     {
@@ -669,17 +657,16 @@ internal unsafe partial class Module1
         GCHandle _handle = (GCHandle)((_ptr));
         _handle.Free();
         *(long*)self = 0;
-        return;
     }
     internal static unsafe RegistryConfigGcHandle* StoreRegistryConfigHandle(RegistryConfigGcHandle* self, SnagitCommonDotNet.Registry.IRegistryConfig t)
     {
-        var _value = (IntPtr)GCHandle.Alloc((object)(t));
+        var _value = (IntPtr)GCHandle.Alloc(t);
         *(long*)self = (long)_value.ToPointer();
         return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasRegistryConfigHandle(MsclrSupport.ObjectHolder* self)
     {
-        return ((object)GetRegistryConfigFromHandle((RegistryConfigGcHandle*)self) != null);
+        return GetRegistryConfigFromHandle((RegistryConfigGcHandle*)self) != null;
     }
 };
