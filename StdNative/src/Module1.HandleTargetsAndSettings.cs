@@ -18,8 +18,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static OutputManagerHandle* SetOutputManagerTarget(OutputManagerHandle* self, IOutputManagerInterop t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -29,8 +29,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static ShareHistoryGcHandle* SetShareHistoryTarget(ShareHistoryGcHandle* self, IShareHistoryInterop t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -40,8 +40,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static ToasterGcHandle* SetToasterTarget(ToasterGcHandle* self, IToasterInterop t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -51,8 +51,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static OutputIdProviderGcHandle* SetOutputIdProviderTarget(OutputIdProviderGcHandle* self, IOutputIdProvider t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -62,8 +62,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static SharingStateGcHandle* SetSharingStateTarget(SharingStateGcHandle* self, ISharingStateInterop t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -73,8 +73,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static OutputterGcHandle* SetOutputterTarget(OutputterGcHandle* self, IOutputterInterop t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -84,8 +84,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static OutputInstallerGcHandle* SetOutputInstallerTarget(OutputInstallerGcHandle* self, IOutputInstallerInterop t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -95,8 +95,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static WindowUtilGcHandle* SetWindowUtilTarget(WindowUtilGcHandle* self, IWindowUtil t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -106,8 +106,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static FeatureSwitchGcHandle* SetFeatureSwitchTarget(FeatureSwitchGcHandle* self, IFeatureSwitch t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -117,8 +117,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static DotNetAppUtilsGcHandle* SetDotNetAppUtilsTarget(DotNetAppUtilsGcHandle* self, IDotNetAppUtils t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -128,8 +128,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static AboutDialogGcHandle* SetAboutDialogTarget(AboutDialogGcHandle* self, IAboutDialog t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -139,8 +139,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static RegistryConfigGcHandle* SetRegistryConfigTarget(RegistryConfigGcHandle* self, IRegistryConfig t)
     {
-        IntPtr ptrJ = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)ptrJ;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Target = t;
 
         return self;
@@ -195,16 +195,16 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool HasShareHistory(MsclrSupport.ReferenceHolder* b)
+    internal unsafe static bool HasShareHistory(MsclrSupport.ReferenceHolder* self)
     {
-        return GetShareHistoryFromHandle((ShareHistoryGcHandle*)b) != null;
+        return GetShareHistoryFromHandle((ShareHistoryGcHandle*)self) != null;
     }
 
     [SecuritySafeCritical]
-    internal unsafe static IShareHistoryInterop GetShareHistoryFromHandle(ShareHistoryGcHandle* b)
+    internal unsafe static IShareHistoryInterop GetShareHistoryFromHandle(ShareHistoryGcHandle* self)
     {
-        IntPtr num = new IntPtr(*(long*)b);
-        GCHandle handle = (GCHandle)num;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         return (IShareHistoryInterop)handle.Target;
     }
 
@@ -216,8 +216,8 @@ internal partial class Module1
 
     internal unsafe static ShareHistoryGcHandle* AllocShareHistoryHandle(ShareHistoryGcHandle* self, IShareHistoryInterop t)
     {
-        IntPtr ptrJ = (IntPtr)GCHandle.Alloc(t);
-        *(long*)self = ptrJ.ToInt64();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(t);
+        *(long*)self = handlePtr.ToInt64();
 
         return self;
     }
@@ -226,23 +226,23 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void FreeShareHistoryHandle(ShareHistoryGcHandle* self)
     {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)num;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Free();
         *(long*)self = 0L;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool HasToaster(MsclrSupport.InteriorPtrHolder* b)
+    internal unsafe static bool HasToaster(MsclrSupport.InteriorPtrHolder* self)
     {
-        return GetToasterFromHandle((ToasterGcHandle*)b) != null;
+        return GetToasterFromHandle((ToasterGcHandle*)self) != null;
     }
 
     [SecuritySafeCritical]
-    internal unsafe static IToasterInterop GetToasterFromHandle(ToasterGcHandle* b)
+    internal unsafe static IToasterInterop GetToasterFromHandle(ToasterGcHandle* self)
     {
-        IntPtr num = new IntPtr(*(long*)b);
-        GCHandle handle = (GCHandle)num;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         return (IToasterInterop)handle.Target;
     }
 
@@ -254,8 +254,8 @@ internal partial class Module1
 
     internal unsafe static ToasterGcHandle* AllocToasterHandle(ToasterGcHandle* self, IToasterInterop t)
     {
-        IntPtr ptrJ = (IntPtr)GCHandle.Alloc(t);
-        *(long*)self = ptrJ.ToInt64();
+        IntPtr handlePtr = (IntPtr)GCHandle.Alloc(t);
+        *(long*)self = handlePtr.ToInt64();
 
         return self;
     }
@@ -264,8 +264,8 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void FreeToasterHandle(ToasterGcHandle* self)
     {
-        IntPtr num = new IntPtr(*(long*)self);
-        GCHandle handle = (GCHandle)num;
+        IntPtr handlePtr = new IntPtr(*(long*)self);
+        GCHandle handle = (GCHandle)handlePtr;
         handle.Free();
         *(long*)self = 0L;
     }
@@ -427,31 +427,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CProgramOutputSettings* seekTarget = (GeneratedClasses.CProgramOutputSettings*)@new(40U);
-        bool flag = false;
-        GeneratedClasses.CProgramOutputSettings* tmp;
+        GeneratedClasses.CProgramOutputSettings* buffer = (GeneratedClasses.CProgramOutputSettings*)@new(40U);
+        bool constructed = false;
+        GeneratedClasses.CProgramOutputSettings* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = glo(seekTarget);
-                flag = true;
+                target = glo(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 40U);
+                delete(buffer, 40U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static ProgramOutputSettings ToManagedProgramOutputSettings(GeneratedClasses.CProgramOutputSettings* source)
@@ -461,8 +461,7 @@ internal partial class Module1
             return null;
         }
 
-        ProgramOutputSettings target = new ProgramOutputSettings();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new ProgramOutputSettings());
     }
 
 
@@ -485,32 +484,32 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsPageCurl* seekTarget = (GeneratedClasses.CEffectSettingsPageCurl*)
+        GeneratedClasses.CEffectSettingsPageCurl* buffer = (GeneratedClasses.CEffectSettingsPageCurl*)
                                                                 @new(24U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsPageCurl* tmp;
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsPageCurl* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gma(seekTarget);
-                flag = true;
+                target = gma(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 24U);
+                delete(buffer, 24U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsPerspectiveShear* ToNativeEffectSettingsPerspectiveShear(EffectSettingsPerspectiveShear source)
@@ -520,32 +519,32 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsPerspectiveShear* seekTarget = (GeneratedClasses.CEffectSettingsPerspectiveShear*)
+        GeneratedClasses.CEffectSettingsPerspectiveShear* buffer = (GeneratedClasses.CEffectSettingsPerspectiveShear*)
                                                                        @new(88U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsPerspectiveShear* tmp;
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsPerspectiveShear* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gme(seekTarget);
-                flag = true;
+                target = gme(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 88U);
+                delete(buffer, 88U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsPerspectiveShear ToManagedEffectSettingsPerspectiveShear(GeneratedClasses.CEffectSettingsPerspectiveShear* source)
@@ -555,8 +554,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsPerspectiveShear target = new EffectSettingsPerspectiveShear();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsPerspectiveShear());
     }
 
 
@@ -567,32 +565,32 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsSpotlightMagnify* seekTarget = (GeneratedClasses.CEffectSettingsSpotlightMagnify*)
+        GeneratedClasses.CEffectSettingsSpotlightMagnify* buffer = (GeneratedClasses.CEffectSettingsSpotlightMagnify*)
                                                                        @new(64U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsSpotlightMagnify* tmp;
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsSpotlightMagnify* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gmi(seekTarget);
-                flag = true;
+                target = gmi(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 64U);
+                delete(buffer, 64U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsSpotlightMagnify ToManagedEffectSettingsSpotlightMagnify(GeneratedClasses.CEffectSettingsSpotlightMagnify* source)
@@ -602,8 +600,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsSpotlightMagnify target = new EffectSettingsSpotlightMagnify();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsSpotlightMagnify());
     }
 
 
@@ -614,31 +611,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CInteropColor* seekTarget = (GeneratedClasses.CInteropColor*)@new(24U);
-        bool flag = false;
-        GeneratedClasses.CInteropColor* tmp;
+        GeneratedClasses.CInteropColor* buffer = (GeneratedClasses.CInteropColor*)@new(24U);
+        bool constructed = false;
+        GeneratedClasses.CInteropColor* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gmm(seekTarget);
-                flag = true;
+                target = gmm(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 24U);
+                delete(buffer, 24U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static InteropColor ToManagedInteropColor(GeneratedClasses.CInteropColor* source)
@@ -648,8 +645,7 @@ internal partial class Module1
             return null;
         }
 
-        InteropColor target = new InteropColor();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new InteropColor());
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsBorder* ToNativeEffectSettingsBorder(EffectSettingsBorder source)
@@ -659,31 +655,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsBorder* seekTarget = (GeneratedClasses.CEffectSettingsBorder*)@new(88U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsBorder* tmp;
+        GeneratedClasses.CEffectSettingsBorder* buffer = (GeneratedClasses.CEffectSettingsBorder*)@new(88U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsBorder* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gmq(seekTarget);
-                flag = true;
+                target = gmq(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 88U);
+                delete(buffer, 88U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsBorder ToManagedEffectSettingsBorder(GeneratedClasses.CEffectSettingsBorder* source)
@@ -693,8 +689,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsBorder target = new EffectSettingsBorder();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsBorder());
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsCaption* ToNativeEffectSettingsCaption(EffectSettingsCaption source)
@@ -704,31 +699,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsCaption* seekTarget = (GeneratedClasses.CEffectSettingsCaption*)@new(88U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsCaption* tmp;
+        GeneratedClasses.CEffectSettingsCaption* buffer = (GeneratedClasses.CEffectSettingsCaption*)@new(88U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsCaption* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gmu(seekTarget);
-                flag = true;
+                target = gmu(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 88U);
+                delete(buffer, 88U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsCaption ToManagedEffectSettingsCaption(GeneratedClasses.CEffectSettingsCaption* source)
@@ -738,8 +733,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsCaption target = new EffectSettingsCaption();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsCaption());
     }
 
 
@@ -750,31 +744,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CCaptionOptions* seekTarget = (GeneratedClasses.CCaptionOptions*)@new(136U);
-        bool flag = false;
-        GeneratedClasses.CCaptionOptions* tmp;
+        GeneratedClasses.CCaptionOptions* buffer = (GeneratedClasses.CCaptionOptions*)@new(136U);
+        bool constructed = false;
+        GeneratedClasses.CCaptionOptions* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gmy(seekTarget);
-                flag = true;
+                target = gmy(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 136U);
+                delete(buffer, 136U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static CaptionOptions ToManagedCaptionOptions(GeneratedClasses.CCaptionOptions* source)
@@ -784,8 +778,7 @@ internal partial class Module1
             return null;
         }
 
-        CaptionOptions target = new CaptionOptions();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new CaptionOptions());
     }
 
 
@@ -796,32 +789,32 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsColorAdjustment* seekTarget = (GeneratedClasses.CEffectSettingsColorAdjustment*)
+        GeneratedClasses.CEffectSettingsColorAdjustment* buffer = (GeneratedClasses.CEffectSettingsColorAdjustment*)
                                                                       @new(56U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsColorAdjustment* tmp;
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsColorAdjustment* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gnc(seekTarget);
-                flag = true;
+                target = gnc(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 56U);
+                delete(buffer, 56U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsColorAdjustment ToManagedEffectSettingsColorAdjustment(GeneratedClasses.CEffectSettingsColorAdjustment* source)
@@ -831,8 +824,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsColorAdjustment target = new EffectSettingsColorAdjustment();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsColorAdjustment());
     }
 
 
@@ -843,32 +835,32 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsColorReplacement* seekTarget = (GeneratedClasses.CEffectSettingsColorReplacement*)
+        GeneratedClasses.CEffectSettingsColorReplacement* buffer = (GeneratedClasses.CEffectSettingsColorReplacement*)
                                                                        @new(40U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsColorReplacement* tmp;
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsColorReplacement* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gng(seekTarget);
-                flag = true;
+                target = gng(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 40U);
+                delete(buffer, 40U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsColorReplacement ToManagedEffectSettingsColorReplacement(GeneratedClasses.CEffectSettingsColorReplacement* source)
@@ -878,8 +870,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsColorReplacement target = new EffectSettingsColorReplacement();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsColorReplacement());
     }
 
     internal unsafe static GeneratedClasses.CEffectColorReplacement* ToNativeEffectColorReplacement(EffectColorReplacement source)
@@ -889,31 +880,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectColorReplacement* seekTarget = (GeneratedClasses.CEffectColorReplacement*)@new(56U);
-        bool flag = false;
-        GeneratedClasses.CEffectColorReplacement* tmp;
+        GeneratedClasses.CEffectColorReplacement* buffer = (GeneratedClasses.CEffectColorReplacement*)@new(56U);
+        bool constructed = false;
+        GeneratedClasses.CEffectColorReplacement* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gnk(seekTarget);
-                flag = true;
+                target = gnk(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 56U);
+                delete(buffer, 56U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectColorReplacement ToManagedEffectColorReplacement(GeneratedClasses.CEffectColorReplacement* source)
@@ -923,8 +914,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectColorReplacement target = new EffectColorReplacement();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectColorReplacement());
     }
 
 
@@ -935,31 +925,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsEdge* seekTarget = (GeneratedClasses.CEffectSettingsEdge*)@new(104U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsEdge* tmp;
+        GeneratedClasses.CEffectSettingsEdge* buffer = (GeneratedClasses.CEffectSettingsEdge*)@new(104U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsEdge* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gno(seekTarget);
-                flag = true;
+                target = gno(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 104U);
+                delete(buffer, 104U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsEdge ToManagedEffectSettingsEdge(GeneratedClasses.CEffectSettingsEdge* source)
@@ -969,8 +959,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsEdge target = new EffectSettingsEdge();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsEdge());
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsFilter* ToNativeEffectSettingsFilter(EffectSettingsFilter source)
@@ -980,31 +969,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsFilter* seekTarget = (GeneratedClasses.CEffectSettingsFilter*)@new(24U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsFilter* tmp;
+        GeneratedClasses.CEffectSettingsFilter* buffer = (GeneratedClasses.CEffectSettingsFilter*)@new(24U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsFilter* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gns(seekTarget);
-                flag = true;
+                target = gns(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 24U);
+                delete(buffer, 24U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsRotation* ToNativeEffectSettingsRotation(EffectSettingsRotation source)
@@ -1014,31 +1003,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsRotation* seekTarget = (GeneratedClasses.CEffectSettingsRotation*)@new(24U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsRotation* tmp;
+        GeneratedClasses.CEffectSettingsRotation* buffer = (GeneratedClasses.CEffectSettingsRotation*)@new(24U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsRotation* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gnw(seekTarget);
-                flag = true;
+                target = gnw(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 24U);
+                delete(buffer, 24U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsScale* ToNativeEffectSettingsScale(EffectSettingsScale source)
@@ -1048,31 +1037,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsScale* seekTarget = (GeneratedClasses.CEffectSettingsScale*)@new(40U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsScale* tmp;
+        GeneratedClasses.CEffectSettingsScale* buffer = (GeneratedClasses.CEffectSettingsScale*)@new(40U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsScale* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = goa(seekTarget);
-                flag = true;
+                target = goa(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 40U);
+                delete(buffer, 40U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsScale ToManagedEffectSettingsScale(GeneratedClasses.CEffectSettingsScale* source)
@@ -1082,8 +1071,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsScale target = new EffectSettingsScale();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsScale());
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsShadow* ToNativeEffectSettingsShadow(EffectSettingsShadow source)
@@ -1093,31 +1081,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsShadow* seekTarget = (GeneratedClasses.CEffectSettingsShadow*)@new(48U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsShadow* tmp;
+        GeneratedClasses.CEffectSettingsShadow* buffer = (GeneratedClasses.CEffectSettingsShadow*)@new(48U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsShadow* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = goe(seekTarget);
-                flag = true;
+                target = goe(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 48U);
+                delete(buffer, 48U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsShadow ToManagedEffectSettingsShadow(GeneratedClasses.CEffectSettingsShadow* source)
@@ -1127,8 +1115,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsShadow target = new EffectSettingsShadow();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsShadow());
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsTrim* ToNativeEffectSettingsTrim(EffectSettingsTrim source)
@@ -1138,31 +1125,31 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsTrim* seekTarget = (GeneratedClasses.CEffectSettingsTrim*)@new(40U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsTrim* tmp;
+        GeneratedClasses.CEffectSettingsTrim* buffer = (GeneratedClasses.CEffectSettingsTrim*)@new(40U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsTrim* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = goi(seekTarget);
-                flag = true;
+                target = goi(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 40U);
+                delete(buffer, 40U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 
     internal unsafe static EffectSettingsTrim ToManagedEffectSettingsTrim(GeneratedClasses.CEffectSettingsTrim* source)
@@ -1172,8 +1159,7 @@ internal partial class Module1
             return null;
         }
 
-        EffectSettingsTrim target = new EffectSettingsTrim();
-        return CopyToManaged(source, target);
+        return CopyToManaged(source, new EffectSettingsTrim());
     }
 
     internal unsafe static GeneratedClasses.CEffectSettingsWatermark* ToNativeEffectSettingsWatermark(EffectSettingsWatermark source)
@@ -1183,30 +1169,30 @@ internal partial class Module1
             return null;
         }
 
-        GeneratedClasses.CEffectSettingsWatermark* seekTarget = (GeneratedClasses.CEffectSettingsWatermark*)@new(88U);
-        bool flag = false;
-        GeneratedClasses.CEffectSettingsWatermark* tmp;
+        GeneratedClasses.CEffectSettingsWatermark* buffer = (GeneratedClasses.CEffectSettingsWatermark*)@new(88U);
+        bool constructed = false;
+        GeneratedClasses.CEffectSettingsWatermark* target;
         try
         {
-            if (seekTarget != null)
+            if (buffer != null)
             {
-                tmp = gom(seekTarget);
-                flag = true;
+                target = gom(buffer);
+                constructed = true;
             }
             else
             {
-                tmp = null;
-                flag = true;
+                target = null;
+                constructed = true;
             }
         }
         catch
         {
-            if (!flag)
+            if (!constructed)
             {
-                delete((void*)seekTarget, 88U);
+                delete(buffer, 88U);
             }
             throw;
         }
-        return CopyToNative(source, tmp);
+        return CopyToNative(source, target);
     }
 }
