@@ -32,7 +32,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)buffer, 64ul);
+                delete(buffer, 64ul);
             }
         }
         return CopyToNative(source, target);
@@ -65,7 +65,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)buffer, 32ul);
+                delete(buffer, 32ul);
             }
         }
         return CopyToNative(source, target);
@@ -182,7 +182,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)target, (void*)target);
+                delete(target, target);
             }
         }
     }
@@ -265,7 +265,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)target, (void*)target);
+                delete(target, target);
             }
         }
     }
@@ -293,7 +293,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)target, (void*)target);
+                delete(target, target);
             }
         }
     }
@@ -449,7 +449,7 @@ internal partial class Module1
         {
             if (!ReferenceEquals(GetMessageBoxTarget((MessageBoxHandleRoot*)bridge), null))
             {
-                IDisposable disposable = (object)GetMessageBoxTarget((MessageBoxHandleRoot*)bridge) as IDisposable;
+                IDisposable disposable = GetMessageBoxTarget((MessageBoxHandleRoot*)bridge) as IDisposable;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -512,7 +512,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)buffer, 96ul);
+                delete(buffer, 96ul);
             }
         }
         return (SnagitCommonInterop.IVersatileCustomMessageBox*)messageBox;

@@ -9,14 +9,14 @@ internal unsafe partial class Module1
 
     internal static void CollectGarbage() { GC.Collect(); }
 
-    internal static unsafe void* DestroyProgramOutputSettings(GeneratedClasses.CProgramOutputSettings* self, UInt32 flags) { goy(self); if ((flags & 1) != 0) delete((void*)self, 40uL); return (void*)self; }
-    internal static unsafe void* DestroyPerspectiveShearSettings(GeneratedClasses.CEffectSettingsPerspectiveShear* self, UInt32 flags) { gpc(self); if ((flags & 1) != 0) delete((void*)self, 88uL); return (void*)self; }
-    internal static unsafe void* DestroyBorderSettings(GeneratedClasses.CEffectSettingsBorder* self, UInt32 flags) { gpf(self); if ((flags & 1) != 0) delete((void*)self, 88uL); return (void*)self; }
-    internal static unsafe void* DestroyCaptionSettings(GeneratedClasses.CEffectSettingsCaption* self, UInt32 flags) { gpg(self); if ((flags & 1) != 0) delete((void*)self, 88uL); return (void*)self; }
-    internal static unsafe void* DestroyCaptionOptions(GeneratedClasses.CCaptionOptions* self, UInt32 flags) { gph(self); if ((flags & 1) != 0) delete((void*)self, 136uL); return (void*)self; }
-    internal static unsafe void* DestroyColorReplacement(GeneratedClasses.CEffectColorReplacement* self, UInt32 flags) { gpk(self); if ((flags & 1) != 0) delete((void*)self, 56uL); return (void*)self; }
-    internal static unsafe void* DestroyEdgeSettings(GeneratedClasses.CEffectSettingsEdge* self, UInt32 flags) { gpl(self); if ((flags & 1) != 0) delete((void*)self, 104uL); return (void*)self; }
-    internal static unsafe void* DestroyWatermarkSettings(GeneratedClasses.CEffectSettingsWatermark* self, UInt32 flags) { gpr(self); if ((flags & 1) != 0) delete((void*)self, 88uL); return (void*)self; }
+    internal static unsafe void* DestroyProgramOutputSettings(GeneratedClasses.CProgramOutputSettings* self, UInt32 flags) { goy(self); if ((flags & 1) != 0) delete(self, 40uL); return self; }
+    internal static unsafe void* DestroyPerspectiveShearSettings(GeneratedClasses.CEffectSettingsPerspectiveShear* self, UInt32 flags) { gpc(self); if ((flags & 1) != 0) delete(self, 88uL); return self; }
+    internal static unsafe void* DestroyBorderSettings(GeneratedClasses.CEffectSettingsBorder* self, UInt32 flags) { gpf(self); if ((flags & 1) != 0) delete(self, 88uL); return self; }
+    internal static unsafe void* DestroyCaptionSettings(GeneratedClasses.CEffectSettingsCaption* self, UInt32 flags) { gpg(self); if ((flags & 1) != 0) delete(self, 88uL); return self; }
+    internal static unsafe void* DestroyCaptionOptions(GeneratedClasses.CCaptionOptions* self, UInt32 flags) { gph(self); if ((flags & 1) != 0) delete(self, 136uL); return self; }
+    internal static unsafe void* DestroyColorReplacement(GeneratedClasses.CEffectColorReplacement* self, UInt32 flags) { gpk(self); if ((flags & 1) != 0) delete(self, 56uL); return self; }
+    internal static unsafe void* DestroyEdgeSettings(GeneratedClasses.CEffectSettingsEdge* self, UInt32 flags) { gpl(self); if ((flags & 1) != 0) delete(self, 104uL); return self; }
+    internal static unsafe void* DestroyWatermarkSettings(GeneratedClasses.CEffectSettingsWatermark* self, UInt32 flags) { gpr(self); if ((flags & 1) != 0) delete(self, 88uL); return self; }
 
     internal static unsafe void ResetEzStorage(StdNative.ez* self) { gqy(self); }
 
@@ -312,29 +312,29 @@ internal unsafe partial class Module1
 
     internal static unsafe GeneratedClasses.CEffectColorReplacement** ForwardColorReplacementPointer(GeneratedClasses.CEffectColorReplacement** _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructNodeRangeGuarded(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructNodeRangeGuarded(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete(original, _Ptr); } }
 
-    internal static unsafe void ConstructNodeRangeGuardedCopy(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructNodeRangeGuardedCopy(StdNative.fg* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete(original, _Ptr); } }
 
     internal static unsafe void DestroyFxNode(StdNative.fx* self, ATL.AtlStringSource* _Ptr) { jsi(_Ptr); }
 
-    internal static unsafe void* DestroyNodeAndFree(ATL.AtlStringSource* self, UInt32 flags) { jsi(self); if ((flags & 1) != 0) delete((void*)self, 8uL); return (void*)self; }
+    internal static unsafe void* DestroyNodeAndFree(ATL.AtlStringSource* self, UInt32 flags) { jsi(self); if ((flags & 1) != 0) delete(self, 8uL); return self; }
 
     internal static unsafe ATL.AtlStringSource* ForwardNodeArg(ATL.AtlStringSource* _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructFxNodeGuarded(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeGuarded(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete(original, _Ptr); } }
 
     internal static unsafe ATL.AtlStringSource* ForwardNodeRef(ATL.AtlStringSource* _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructFxNodeGuardedCopy(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeGuardedCopy(StdNative.fx* _Al, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete(original, _Ptr); } }
 
     internal static unsafe StdNative.fp* ForwardFpArg(StdNative.fp* _Arg) { return _Arg; }
 
     internal static unsafe StdNative.fp* ForwardFpRef(StdNative.fp* _Arg) { return _Arg; }
 
-    internal static unsafe void ConstructFxNodeRangeGuarded(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeRangeGuarded(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete(original, _Ptr); } }
 
-    internal static unsafe void ConstructFxNodeRangeGuardedCopy(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete((void*)original, (void*)_Ptr); } }
+    internal static unsafe void ConstructFxNodeRangeGuardedCopy(StdNative.fx* self, ATL.AtlStringSource* _Ptr, ATL.AtlStringSource* source) { ATL.AtlStringSource* original = _Ptr; bool constructed = false; try { if (_Ptr != null) { ConstructStringSlot(_Ptr, source); } constructed = true; } finally { if (!constructed) delete(original, _Ptr); } }
 
     internal static unsafe void ResetContainerBase(StdNative._Container_base0* self) { }
 
@@ -342,7 +342,7 @@ internal unsafe partial class Module1
 
     internal static unsafe SnagitCommonInterop.IScreencastInfoDialog* IdentityScreencastDialog(SnagitCommonInterop.IScreencastInfoDialog* self, SnagitCommonInterop.IScreencastInfoDialog* other) { return self; }
 
-    internal static unsafe void* DestroyScreencastDialog(SnagitCommonInterop.IScreencastInfoDialog* self, UInt32 flags) { if ((flags & 1) != 0) delete((void*)self, 8uL); return (void*)self; }
+    internal static unsafe void* DestroyScreencastDialog(SnagitCommonInterop.IScreencastInfoDialog* self, UInt32 flags) { if ((flags & 1) != 0) delete(self, 8uL); return self; }
 
     internal static unsafe MsclrSupport.GcHandleWrapper* AllocateDialogHandle(MsclrSupport.GcHandleWrapper* self, SnagitCommonDotNet.ScreencastInfoDialog _ptr) { IntPtr handlePtr = (nint)GCHandle.Alloc(_ptr); *(Int64*)self = (Int64)handlePtr.ToPointer(); return self; }
 
@@ -383,7 +383,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static unsafe gw* SetDelegateProxyTarget(gw* self, SnagitCommonInterop.CScreencastInfoDialog.delegate_proxy_type target) { nint handlePtr = new System.IntPtr(*(Int64*)self); GCHandle handle = (GCHandle)handlePtr; handle.Target = target; return self; }
 
-    internal static unsafe void ReplaceDialog(MsclrSupport.GcHandleWrapper* self, SnagitCommonDotNet.ScreencastInfoDialog _new_ptr) { if ((object)GetDialogFromHandle((gv*)self) != (object)_new_ptr) { if (GetDialogFromHandle((gv*)self) != null) { IDisposable disposable = GetDialogFromHandle((gv*)self) as IDisposable; if (disposable != null) disposable.Dispose(); } SetDialogHandleTarget((gv*)self, _new_ptr); } }
+    internal static unsafe void ReplaceDialog(MsclrSupport.GcHandleWrapper* self, SnagitCommonDotNet.ScreencastInfoDialog _new_ptr) { if (GetDialogFromHandle((gv*)self) != _new_ptr) { if (GetDialogFromHandle((gv*)self) != null) { IDisposable disposable = GetDialogFromHandle((gv*)self) as IDisposable; if (disposable != null) disposable.Dispose(); } SetDialogHandleTarget((gv*)self, _new_ptr); } }
 
     [DebuggerStepThrough]
     [SecurityCritical]

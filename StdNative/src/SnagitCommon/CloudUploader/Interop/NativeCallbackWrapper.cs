@@ -44,7 +44,7 @@ namespace SnagitCommon.CloudUploader.Interop
             {
                 // Need to delete native callback wrapper and any native delegates they manage
                 Module1.DestroyNativeCallbackVoidVoidHolder((StdNative.NativeCallbackVoidVoidHolder*)nativeCallbackVoidVoidWrapped);
-                Module1.@delete((void*)nativeCallbackVoidVoidWrapped, 64ul);
+                Module1.@delete(nativeCallbackVoidVoidWrapped, 64ul);
                 this._nativeCallbackVoidVoid = null;
             }
 
@@ -54,7 +54,7 @@ namespace SnagitCommon.CloudUploader.Interop
             {
                 // Need to delete native callback wrapper and any native delegates they manage
                 Module1.DestroyNativeCallbackVoidWstringHolder((StdNative.NativeCallbackVoidWstringHolder*)nativeCallbackVoidWstringWrapped);
-                Module1.@delete((void*)nativeCallbackVoidWstringWrapped, 64ul);
+                Module1.@delete(nativeCallbackVoidWstringWrapped, 64ul);
                 this._nativeCallbackVoidWstring = null;
             }
 
@@ -64,7 +64,7 @@ namespace SnagitCommon.CloudUploader.Interop
             {
                 // Need to delete native callback wrapper and any native delegates they manage
                 Module1.DestroyNativeCallbackWstringWstringHolder((StdNative.NativeCallbackWstringWstringHolder*)nativeCallbackVoidWstringWstringWrapped);
-                Module1.@delete((void*)nativeCallbackVoidWstringWstringWrapped, 64ul);
+                Module1.@delete(nativeCallbackVoidWstringWstringWrapped, 64ul);
                 this._nativeCallbackVoidWstringWstring = null;
             }
 
@@ -74,7 +74,7 @@ namespace SnagitCommon.CloudUploader.Interop
             {
                 // Need to delete native callback wrapper and any native delegates they manage
                 Module1.DestroyNativeCallbackWstringInt((StdNative.NativeCallbackWstringInt*)nativeCallbackVoidWstringIntWrapped);
-                Module1.@delete((void*)nativeCallbackVoidWstringIntWrapped, 64ul);
+                Module1.@delete(nativeCallbackVoidWstringIntWrapped, 64ul);
                 this._nativeCallbackVoidWstringInt = null;
             }
         }
