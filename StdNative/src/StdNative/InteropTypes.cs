@@ -620,17 +620,17 @@ namespace NativeRuntime
         [SecuritySafeCritical]
         internal void AddHandler(EventHandler handler)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
-                Monitor.Enter(@lock, ref flag);
+                Monitor.Enter(@lock, ref lockTaken);
                 RuntimeHelpers.PrepareDelegate(handler);
                 Push(handler);
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(@lock);
                 }
@@ -656,11 +656,11 @@ namespace NativeRuntime
         [PrePrepareMethod]
         private void SingletonDomainUnload(object source, EventArgs arguments)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
-                Monitor.Enter(@lock, ref flag);
+                Monitor.Enter(@lock, ref lockTaken);
                 foreach (EventHandler handler in this)
                 {
                     handler(source, arguments);
@@ -668,7 +668,7 @@ namespace NativeRuntime
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(@lock);
                 }
