@@ -131,7 +131,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
                 case HttpStatusCode.NotFound:
                     throw new EntityNotFoundException("group was not found");
                 default:
-                    if(response.StatusCode == (HttpStatusCode)422)
+                    if(response.StatusCode == WebDAVStatusCodes.UnprocessableEntity)
                     {
                         throw new ArgumentException("media was not found");
                     }

@@ -16,7 +16,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 {
 	public class FileMetadataApi : IFileMetadataApi
 	{
-		private const HttpStatusCode UnprocessableEntity = (HttpStatusCode)422;
+		private const HttpStatusCode UnprocessableEntity = WebDAVStatusCodes.UnprocessableEntity;
 
 		private readonly IOauth2AccessTokenProvider _oauth2AccessTokenProvider;
 		private readonly IRestClient _restClient;

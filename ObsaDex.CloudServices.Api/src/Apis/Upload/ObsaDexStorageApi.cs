@@ -24,7 +24,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 	{
 		private const string _storageApiRelativePath = "/v6";
 		private const string _multiplexingHeaderName = "tscmultiplexinghint";
-		private const HttpStatusCode UnprocessableEntityStatusCode = (HttpStatusCode)422;
+		private const HttpStatusCode UnprocessableEntityStatusCode = WebDAVStatusCodes.UnprocessableEntity;
 		private readonly IOauth2AccessTokenProvider _accessTokenProvider;
 		private readonly IRestClient _restClient;
 

@@ -78,7 +78,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
                     break;
                 case System.Net.HttpStatusCode.Unauthorized:
                     throw new ObsaDex.CloudServices.Api.Apis.Errors.UnauthorizedException(response.ToErrorString());
-                case (HttpStatusCode)422: //Http status code 422 indicates a unprocessable entity
+                case WebDAVStatusCodes.UnprocessableEntity:
                     throw new RequestFormatException(response.ToErrorString());
                 case System.Net.HttpStatusCode.NotFound:
                     throw new ObsaDex.CloudServices.Api.Apis.Exceptions.IdNotFoundException(response.ToErrorString());
