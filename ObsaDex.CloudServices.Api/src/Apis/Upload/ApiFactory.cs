@@ -12,26 +12,26 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
         }
 
         public static IObsaDexStorageApi GetObsaDexStorageApiWithThreading(
-            IOauth2AccessTokenProvider oAuth2ClientInformation, string baseUrl)
+            IOauth2AccessTokenProvider accessTokenProvider, string baseUrl)
         {
-            return GetObsaDexStorageApi(oAuth2ClientInformation, baseUrl);
+            return GetObsaDexStorageApi(accessTokenProvider, baseUrl);
         }
 
         public static IObsaDexStorageApi GetObsaDexStorageApiWithoutThreading(
-            IOauth2AccessTokenProvider oAuth2ClientInformation, string baseUrl)
+            IOauth2AccessTokenProvider accessTokenProvider, string baseUrl)
         {
-            return GetObsaDexStorageApi(oAuth2ClientInformation, baseUrl);
+            return GetObsaDexStorageApi(accessTokenProvider, baseUrl);
         }
 
         private static IObsaDexStorageApi GetObsaDexStorageApi(
-            IOauth2AccessTokenProvider oauthClient, string baseUrl)
+            IOauth2AccessTokenProvider accessTokenProvider, string baseUrl)
         {
             if( _apiForTesting != null )
             {
                 return _apiForTesting;
             }
 
-            return new ObsaDexStorageApi(oauthClient, baseUrl);
+            return new ObsaDexStorageApi(accessTokenProvider, baseUrl);
         }
     }
 }

@@ -90,14 +90,12 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 				Method = HttpMethod.Post,
 				Serializer = new JsonSerializer()
 			};
-			var contentType = newUploadDetails.ContentType;
-			var fileName = newUploadDetails.FileName;
 			request.AddBody(new
 			{
 				location = newUploadDetails.FileUrl,
 				shouldGenerateAssessment = newUploadDetails.ShouldGenerateAssessment,
-				contentType = contentType,
-				fileName = fileName
+				contentType = newUploadDetails.ContentType,
+				fileName = newUploadDetails.FileName
 			});
 
 			if (newUploadDetails.MultiplexingHint != null)
@@ -310,8 +308,8 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 				HandleErrorResponses(response, HttpStatusCode.Conflict, HttpStatusCode.Created);
 				if (response.StatusCode == HttpStatusCode.Conflict)
 				{
-					var foo = Deserialize<MissingChunksResponse>(response);
-					throw new MissingChunksException(foo.MissingChunks);
+					var missingChunksResponse = Deserialize<MissingChunksResponse>(response);
+					throw new MissingChunksException(missingChunksResponse.MissingChunks);
 				}
 				return true;
 			});

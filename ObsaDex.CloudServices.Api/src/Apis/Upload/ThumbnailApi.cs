@@ -42,10 +42,10 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
             request.AddHeader("Accept", "application/json");
             request.AddJsonBody(thumbnailRequest);
             var thumbnails = new List<IThumbnail>();
-            foreach (var i in thumbnailRequest.Thumbnails)
+            foreach (var thumbnailInfo in thumbnailRequest.Thumbnails)
             {
-                var thumbnailUrl = await GetThumbnailUrlAsync(thumbnailRequest.FileId, i.Folder, i.FileName).ConfigureAwait(false);
-                thumbnails.Add(new Thumbnail(thumbnailUrl.AbsoluteUri) { FileId = thumbnailRequest.FileId, Folder = i.Folder, FileName = i.FileName });
+                var thumbnailUrl = await GetThumbnailUrlAsync(thumbnailRequest.FileId, thumbnailInfo.Folder, thumbnailInfo.FileName).ConfigureAwait(false);
+                thumbnails.Add(new Thumbnail(thumbnailUrl.AbsoluteUri) { FileId = thumbnailRequest.FileId, Folder = thumbnailInfo.Folder, FileName = thumbnailInfo.FileName });
             }
             var response = await _thumbnailClient.AuthenticateAndExecuteTaskAsync(request, _oauth2AccessTokenProvider).ConfigureAwait(false);
             HandleErrorResponses(response, thumbnailRequest.FileId);
