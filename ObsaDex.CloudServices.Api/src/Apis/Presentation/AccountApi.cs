@@ -24,8 +24,8 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
         
         public Task<RegistrationToken> GetRegistrationTokenAsync(TimeSpan validFor)
         {
-            var validForAsInvariantHhMm = validFor.TotalHours.ToString(CultureInfo.InvariantCulture);
-            return this.PostRegistrationTokenAsync(new {validForHours = validForAsInvariantHhMm});
+            var validForHours = validFor.TotalHours.ToString(CultureInfo.InvariantCulture);
+            return this.PostRegistrationTokenAsync(new {validForHours = validForHours});
         }
 
         public Task<RegistrationToken> GetRegistrationTokenAsync(uint maxUses)
@@ -35,10 +35,10 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
         
         public Task<RegistrationToken> GetRegistrationTokenAsync(TimeSpan validFor, uint maxUses)
         {
-            var validForAsInvariantHhMm = validFor.TotalHours.ToString(CultureInfo.InvariantCulture);
+            var validForHours = validFor.TotalHours.ToString(CultureInfo.InvariantCulture);
             return this.PostRegistrationTokenAsync(new 
             { 
-                validForHours = validForAsInvariantHhMm, 
+                validForHours = validForHours, 
                 maxUses = maxUses.ToString(CultureInfo.InvariantCulture)
             });
         }

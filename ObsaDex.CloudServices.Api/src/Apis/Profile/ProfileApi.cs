@@ -122,14 +122,14 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile
                 var data = JObject.Parse(response.Content());
 
                 //Resolve the obsaDexId of "me" from the JSON body if it was given as "me"
-                var tsid = obsaDexId;
+                var resolvedObsaDexId = obsaDexId;
                 JToken value;
-                if (tsid.ToLowerInvariant() == "me" && data.TryGetValue("obsaDexId", out value))
+                if (resolvedObsaDexId.ToLowerInvariant() == "me" && data.TryGetValue("obsaDexId", out value))
                 {
-                    tsid = value.ToString();
+                    resolvedObsaDexId = value.ToString();
                 }
 
-                var profile = new UserProfile(tsid, profileName);
+                var profile = new UserProfile(resolvedObsaDexId, profileName);
 
                 //Map each of the JSON objects returned, but the obsaDexId, into a Dictionary entry in the data attribute
                 foreach (var entry in data)
@@ -185,17 +185,17 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile
             var response = await _restClient.ExecuteAsync(request).ConfigureAwait(false);
             HandleErrorResponses(response, HttpStatusCode.OK);
 
-            var arrayOfProfiles = ParseProfileQueryResponse(response);
+            var profilesByObsaDexId = ParseProfileQueryResponse(response);
             if (obsaDexId == "me")
             {
-                obsaDexId = arrayOfProfiles.Keys.Single();
+                obsaDexId = profilesByObsaDexId.Keys.Single();
             }
-            if (!arrayOfProfiles.ContainsKey(obsaDexId))
+            if (!profilesByObsaDexId.ContainsKey(obsaDexId))
             {
                 throw new ProfileNotFoundException($"No profile found for obsaDexId {obsaDexId}");
             }
 
-            return arrayOfProfiles[obsaDexId].ToDictionary(p => p.ProfileName, p => p);
+            return profilesByObsaDexId[obsaDexId].ToDictionary(p => p.ProfileName, p => p);
         }
 
         private static void AddQueryParameter(string queryParam, IEnumerable<string> values, RestRequest request)
@@ -219,8 +219,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile
             return _restClient.AuthenticateAndExecuteTaskAsync(request, _accessTokenProvider).ContinueAndPropagateExceptions(response =>
             {
                 HandleErrorResponses(response, HttpStatusCode.OK, HttpStatusCode.PartialContent);
-                var arrayOfProfiles = ParseProfileQueryResponse(response);
-                return arrayOfProfiles;
+                return ParseProfileQueryResponse(response);
             });
         }
 
