@@ -186,7 +186,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Library
 			if (!expected.ToList().Contains(response.StatusCode))
 			{
 				var newExceptionToSupportV4 = new LibraryApiException(response.ToErrorString());
-				newExceptionToSupportV4.Data.Add("ResponseHttpStatusCode", response.StatusCode);
+				newExceptionToSupportV4.Data.Add(LibraryApi.ResponseHttpStatusCodeKey, response.StatusCode);
 				throw newExceptionToSupportV4;
 			}
 		}

@@ -500,7 +500,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Library
             // returns and the caller goes on with its status check.
             if (linkHeadersCollection.Value != null)
             {
-                var updateAuthUri = WebLinkParser.ParseLinks(resourceType: null,
+                var updateAuthUri = WebLinkParser.ParseLinks(resourceUri: null,
                                                         serializedLinkHeaders: string.Join(",", linkHeadersCollection.Value))
                                             .FirstOrDefault(link => link.RelationTypes.Any(relation => string.Equals(relation,"update_auth",StringComparison.OrdinalIgnoreCase)));
 

@@ -3,7 +3,7 @@
  *   <https://example/a>; rel="next update_auth"; title*=UTF-8''caf%C3%A9, </b>; rel=prev
  * Parameter values are tokens or quoted strings; an extended value (name*) is decoded with
  * HeaderEncodingParser and wins over the plain one. A relative href is resolved against
- * resourceType, the URL of the resource that sent the header, when one is given.
+ * resourceUri, the URL of the resource that sent the header, when one is given.
  */
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Library.Ramone
 {
     public static class WebLinkParser
     {
-        public static IList<ILink> ParseLinks(Uri resourceType, string serializedLinkHeaders)
+        public static IList<ILink> ParseLinks(Uri resourceUri, string serializedLinkHeaders)
         {
             var links = new List<ILink>();
             var s = serializedLinkHeaders ?? string.Empty;
@@ -58,8 +58,8 @@ namespace ObsaDex.CloudServices.Api.Apis.Library.Ramone
                 }
 
                 Uri uri;
-                var created = resourceType != null
-                    ? Uri.TryCreate(resourceType, href, out uri)
+                var created = resourceUri != null
+                    ? Uri.TryCreate(resourceUri, href, out uri)
                     : Uri.TryCreate(href, href.StartsWith("/") ? UriKind.Relative : UriKind.RelativeOrAbsolute, out uri);
                 if (!created)
                 {
