@@ -47,20 +47,17 @@ namespace ObsaDex.CloudServices.Api.Apis
         private IRestClient CreateDefaultRestClient()
         {
             IOauth2AccessTokenProvider accessTokenProvider = _needsAuthentication ? _accessTokenProvider : null;
-            IRestClient restClient = RestClientFactory.Create(BaseApiUrl, accessTokenProvider);
-            return restClient;
+            return RestClientFactory.Create(BaseApiUrl, accessTokenProvider);
         }
 
         internal virtual IRestRequest CreateRequest(string resource, HttpMethod method)
         {
-            var request = new RestRequest(resource, method);
-            return request;
+            return new RestRequest(resource, method);
         }
 
         internal virtual IRestRequest CreateRequest(string resource)
         {
-            var request = this.CreateRequest(resource, HttpMethod.Get);
-            return request;
+            return this.CreateRequest(resource, HttpMethod.Get);
         }
 
         private string BaseApiUrl

@@ -15,13 +15,11 @@ namespace ObsaDex.CloudServices.Api.Apis.WebAssembly
         public static ExistingProjectProjectCreationRequest FromJSONString(string jsonString, string projectName)
         {
             object projectFileData = string.IsNullOrWhiteSpace(jsonString) ? null : JsonConvert.DeserializeObject(jsonString);
-            var existingProjectProjectCreationRequest = new ExistingProjectProjectCreationRequest
+            return new ExistingProjectProjectCreationRequest
                 {
                     ProjectFileData = projectFileData,
                     ProjectName = projectName
                 };
-
-            return existingProjectProjectCreationRequest;
         } 
     }
 }

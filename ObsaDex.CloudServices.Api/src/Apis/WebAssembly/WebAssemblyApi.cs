@@ -92,7 +92,7 @@ namespace ObsaDex.CloudServices.Api.Apis.WebAssembly
             return this.RestClient.ExecuteAsync<object>(request)
                 .ContinueAndPropagateExceptions<IRestResponse<object>, ProjectResponse>(result =>
                                                     {
-                                                        ((IRestResponse)result).ReturnOrThrow(HttpStatusCode.NoContent);
+                                                        result.ReturnOrThrow(HttpStatusCode.NoContent);
                                                         return null;
                                                     });
         }
