@@ -83,10 +83,8 @@ namespace ObsaDex.CloudServices.Api.Clients.Account
                 }
             };
 
-            var defaultProfileTask = defaultProfileThatSometimesFails.ContinueAndPropagateExceptions(continuationFunc: defaultProfile => ParseResultAndGetUser(obsaDexId, defaultProfile),
+            return defaultProfileThatSometimesFails.ContinueAndPropagateExceptions(continuationFunc: defaultProfile => ParseResultAndGetUser(obsaDexId, defaultProfile),
                 handleExceptionTask: eatExceptionIfNotFoundOrUnauthorized);
-
-            return defaultProfileTask;
         }
 
         private static ObsaDexUser ParseResultAndGetUser(string obsaDexId, UserProfile defaultProfile)
@@ -99,15 +97,13 @@ namespace ObsaDex.CloudServices.Api.Clients.Account
                     throw new ProfileApiException(String.Format("Failed to get IsActivated key from user {0}'s profile", obsaDexId));
                 }
 
-                var obsaDexUser = new ObsaDexUser
+                return new ObsaDexUser
                 {
                     ObsaDexId = obsaDexId,
                     DisplayName = defaultProfile.Data.ContainsKey(UserProfile.DefaultKeys.DisplayName) ? defaultProfile.Data[UserProfile.DefaultKeys.DisplayName].AsType<string>() : String.Empty,
                     EmailAddress = defaultProfile.Data[UserProfile.DefaultKeys.Email].AsType<string>(),
                     IsActivated = isActivated
                 };
-
-                return obsaDexUser;
             }
             catch (KeyNotFoundException keyNotFoundException)
             {

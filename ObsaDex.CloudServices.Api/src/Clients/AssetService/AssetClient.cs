@@ -230,11 +230,7 @@ namespace ObsaDex.CloudServices.Api.Clients.AssetService
 
         private AccessTokenRequestConfig GetAccessTokenRequestConfig()
         {
-            string clientId = _config.ClientId;
-            string clientSecret = _config.ClientSecret;
-            string stsUrl = _config.StsUrl;
-            Uri redirectUri = _config.RedirectUri;
-            return new AccessTokenRequestConfig(clientId, clientSecret, stsUrl, redirectUri, new[] { _config.Scope });
+            return new AccessTokenRequestConfig(_config.ClientId, _config.ClientSecret, _config.StsUrl, _config.RedirectUri, new[] { _config.Scope });
         }
         
         private void VerifyAuthenticated()

@@ -319,11 +319,7 @@ namespace ObsaDex.CloudServices.Api.Clients.Presentation
 
 		private AccessTokenRequestConfig GetAccessTokenRequestConfig()
 		{
-			string clientId = _config.ClientId;
-			string clientSecret = _config.ClientSecret;
-			string stsUrl = _config.StsUrl;
-			Uri callbackUrl = _config.RedirectUri;
-			return new AccessTokenRequestConfig(clientId, clientSecret, stsUrl, callbackUrl, new string[] { _config.Scope ?? ApiScopes.SolvofenStorageTrustedScope });
+			return new AccessTokenRequestConfig(_config.ClientId, _config.ClientSecret, _config.StsUrl, _config.RedirectUri, new string[] { _config.Scope ?? ApiScopes.SolvofenStorageTrustedScope });
 		}
 
 		private Task<PresentProfile> GetProfileAsync()
