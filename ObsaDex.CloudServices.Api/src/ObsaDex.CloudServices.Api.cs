@@ -562,8 +562,7 @@ namespace ObsaDex.CloudServices.Api.RestSharp
                     return string.Empty;
                 }
 
-                var encoding = Encoding.UTF8;
-                return encoding.GetString(response.RawBytes, 0, response.RawBytes.Length);
+                return Encoding.UTF8.GetString(response.RawBytes, 0, response.RawBytes.Length);
             }
 
             public static string ToErrorString(this IRestResponse response)
