@@ -28,7 +28,7 @@ using ObsaDex.CloudServices.Api.OAuth;
 namespace Examples
 {
 	/// <summary>
-	/// The 009 example: <c>cloud &lt;baseUrl&gt; &lt;command&gt; [args]</c> runs one client or API job of
+	/// The ObsaDex.CloudServices.Api example: <c>cloud &lt;baseUrl&gt; &lt;command&gt; [args]</c> runs one client or API job of
 	/// ObsaDex.CloudServices.Api against the service at baseUrl (the stand-in server) and prints what came back.
 	/// </summary>
 	public static class CloudExample

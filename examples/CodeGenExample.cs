@@ -5,7 +5,7 @@ using CodeGeneration;
 
 namespace Examples
 {
-	/// <summary>The wrapper generator's configuration (012): <c>codegen &lt;config.xml&gt;</c> reads the file and prints what it holds.</summary>
+	/// <summary>The wrapper generator's configuration (CodeGeneration): <c>codegen &lt;config.xml&gt;</c> reads the file and prints what it holds.</summary>
 	public static class CodeGenExample
 	{
 		public static int Run(string[] args)

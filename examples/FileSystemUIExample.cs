@@ -5,7 +5,7 @@ using FileSystemUI.ViewModels;
 namespace Examples
 {
 	/// <summary>
-	/// The cloud-drive dialog's list rows (002): <c>filesystemui &lt;name&gt; &lt;bytes&gt; &lt;date&gt; ...</c> puts those files
+	/// The cloud-drive dialog's list rows (FileSystemUI): <c>filesystemui &lt;name&gt; &lt;bytes&gt; &lt;date&gt; ...</c> puts those files
 	/// in a folder node as a drive plug-in's import manager does and prints the name, size and date columns the dialog shows.
 	/// The dialog window itself is WPF and doesn't run under Mono.
 	/// </summary>

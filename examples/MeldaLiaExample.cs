@@ -12,7 +12,7 @@ using MeldaLia;
 namespace Examples
 {
 	/// <summary>
-	/// The updater utilities (010): <c>meldalia download &lt;url&gt;</c>, <c>hash &lt;file&gt;</c>, <c>run &lt;program&gt; [args]</c>,
+	/// The updater utilities (MeldaLia): <c>meldalia download &lt;url&gt;</c>, <c>hash &lt;file&gt;</c>, <c>run &lt;program&gt; [args]</c>,
 	/// <c>running &lt;path&gt;</c>, <c>log &lt;traceLevel&gt; &lt;message&gt;</c>, <c>products</c>, <c>settings|status|check|samemajor|launch|install|reseterrors
 	/// &lt;product&gt; &lt;version&gt;</c>, <c>restartutility</c>, <c>task create|enable|disable|delete</c>, <c>taskbar</c>.
 	/// </summary>

@@ -9,7 +9,7 @@ using ObsaDex.ExtensibilityFramework.Outputs;
 namespace Examples
 {
 	/// <summary>
-	/// The plug-in host (004, 005, 006): <c>output &lt;plug-in folder&gt; [&lt;file&gt; [&lt;output id&gt;]]</c> discovers the outputs of the
+	/// The plug-in host (ObsaDex.ExtensibilityFramework, ObsaDex.ExtensibilityFramework.Outputs, ObsaDex.ExtensibilityFramework.Composition): <c>output &lt;plug-in folder&gt; [&lt;file&gt; [&lt;output id&gt;]]</c> discovers the outputs of the
 	/// folder, lists them with their formats and menu items, and sends the file to the given output (or the first one).
 	/// </summary>
 	public static class OutputExample

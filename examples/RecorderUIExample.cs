@@ -9,7 +9,7 @@ using RecorderUI.Utilities;
 namespace Examples
 {
 	/// <summary>
-	/// The recorder UI's plain logic (013): <c>recorderui &lt;x&gt; &lt;y&gt; &lt;width&gt; &lt;height&gt; [started]</c> places a
+	/// The recorder UI's plain logic (RecorderUI): <c>recorderui &lt;x&gt; &lt;y&gt; &lt;width&gt; &lt;height&gt; [started]</c> places a
 	/// 400x60-pixel HUD around that selection (pixels) on this machine's screens (needs a display), and shows the HUD
 	/// view model's change notifications. The WPF windows themselves don't run under Mono.
 	/// </summary>

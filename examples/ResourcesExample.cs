@@ -4,7 +4,7 @@ using System.Reflection;
 
 namespace Examples
 {
-	/// <summary>The sign-in UI strings (008): <c>resources [name]</c> prints one string, or every one.</summary>
+	/// <summary>The sign-in UI strings (Identity.Product.UI.Resources): <c>resources [name]</c> prints one string, or every one.</summary>
 	public static class ResourcesExample
 	{
 		public static int Run(string[] args)

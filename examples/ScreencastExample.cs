@@ -7,7 +7,7 @@ using RestCall = ObsaDex.Screencast.Net.Rest.RestCall;
 namespace Examples
 {
 	/// <summary>
-	/// Signed calls of the screencast REST service (011):
+	/// Signed calls of the screencast REST service (ObsaDex.Screencast.Net.Rest):
 	/// <c>screencast &lt;apiUrl&gt; &lt;apiKey&gt; &lt;secretKey&gt; signin &lt;user&gt; &lt;password&gt; [sha1]</c>,
 	/// <c>... call &lt;method&gt; [key=value ...]</c> (anonymous) or
 	/// <c>... as &lt;authCode|bearerToken&gt; &lt;method&gt; [key=value ...]</c> (as the user; fileData=&lt;path&gt; uploads a file).

@@ -6,7 +6,7 @@ using RestSharp.Portable;
 namespace Examples
 {
 	/// <summary>
-	/// The shared cloud SDK helpers (014): <c>sdkcommon &lt;baseUrl&gt; &lt;path&gt; [path ...]</c> GETs each path with a
+	/// The shared cloud SDK helpers (ObsaDex.CloudServices.Sdk.Common): <c>sdkcommon &lt;baseUrl&gt; &lt;path&gt; [path ...]</c> GETs each path with a
 	/// multiplexing hint header, chains the answer with ContinueAndPropagateExceptions and prints its Content() when it
 	/// succeeded or ToErrorString() when it didn't (a fault that passes through ends the run), then the assembly's title and version.
 	/// </summary>

@@ -6,7 +6,7 @@ using ObsaDex.Win32;
 namespace Examples
 {
 	/// <summary>
-	/// The Win32 helpers (015) that run here: <c>win32 &lt;name&gt; &lt;int&gt; &lt;double&gt;</c> stores the two values with
+	/// The Win32 helpers (ObsaDex.Win32) that run here: <c>win32 &lt;name&gt; &lt;int&gt; &lt;double&gt;</c> stores the two values with
 	/// RegistryHelper under HKCU\Software\ObsaDex\Examples and reads them back; then the index of each screen (needs a display).
 	/// </summary>
 	public static class Win32Example

@@ -1,5 +1,5 @@
 // Stand-in for the client side of the RestSharp.Portable 2.x library (client, responses, authenticators,
-// deserializers, the HttpClient factory), written from the calls of 009 and 014 only: the members they use,
+// deserializers, the HttpClient factory), written from the calls of ObsaDex.CloudServices.Api and ObsaDex.CloudServices.Sdk.Common only: the members they use,
 // sending real HTTP requests through System.Net.Http.HttpClient.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the request side of the RestSharp.Portable 2.x library (requests, parameters, body serializers),
-// written from the calls of 009 and 014 only: the members they use, doing the real work.
+// written from the calls of ObsaDex.CloudServices.Api and ObsaDex.CloudServices.Sdk.Common only: the members they use, doing the real work.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's account pieces of the presentation service (api/v1) that 009 calls: registration
+// Stand-in for the vendor's account pieces of the presentation service (api/v1) that ObsaDex.CloudServices.Api calls: registration
 // tokens for new users (each with its consumption URL, number of uses and expiry; by default one use for 24
 // hours) and the user's entitlements. Entitlements are a licensing answer, so this stand-in reports every
 // entitlement asked for as "disabled". Everything stays in memory.

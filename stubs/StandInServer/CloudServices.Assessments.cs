@@ -1,4 +1,4 @@
-// Stand-in for the vendor's assessment (quiz) service (api/v2/assessment) that 009's AssessmentApi calls: an
+// Stand-in for the vendor's assessment (quiz) service (api/v2/assessment) that ObsaDex.CloudServices.Api's AssessmentApi calls: an
 // assessment belongs to a stored media file and to the user who made it; viewers' responses come in through
 // AddAssessmentResponse (the player that records them is not part of this stand-in). A deleted assessment
 // keeps answering its analytics report when it was deleted with keepAnalytics=true. Everything stays in memory.

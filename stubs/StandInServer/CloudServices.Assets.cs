@@ -1,4 +1,4 @@
-// Stand-in for the vendor's asset service (api/v2 collections and assets) that 009's AssetClient calls: named
+// Stand-in for the vendor's asset service (api/v2 collections and assets) that ObsaDex.CloudServices.Api's AssetClient calls: named
 // collections of assets, each asset with a name, text content and Start/End dates (sent as MM/dd/yyyy). Reading
 // needs no token; creating and deleting do. A name that is taken is refused with 409. The list's `filter` keeps
 // the assets whose name holds the given text. Everything stays in memory.

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's library service (api/v1 destinations, publishes, jobs, captures) that 009's LibraryApi
+// Stand-in for the vendor's library service (api/v1 destinations, publishes, jobs, captures) that ObsaDex.CloudServices.Api's LibraryApi
 // and CapturesApi call. Each user has two destinations, made when first asked for: "library" (the vendor's
 // storage, where captures live) and "teamsite" (a team site whose sign-in has expired: publishing there is
 // refused with 409 and an update_auth link). A publish is done at once, so its job is Completed. A user's

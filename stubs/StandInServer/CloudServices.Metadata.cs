@@ -1,4 +1,4 @@
-// Stand-in for the vendor's file metadata service (api/v5) and thumbnail service (POST api/v2) that 009's
+// Stand-in for the vendor's file metadata service (api/v5) and thumbnail service (POST api/v2) that ObsaDex.CloudServices.Api's
 // FileMetadataApi and ThumbnailApi call, over the stored files of the storage stand-in: a file's metadata is its
 // state, its content URL, the name/value entries it was given (directly or read from an attached XMP file) and
 // its thumbnails. A requested thumbnail is made ThumbnailDelay after the request; from then on a HEAD of its URL

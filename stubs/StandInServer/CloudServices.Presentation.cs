@@ -1,4 +1,4 @@
-// Stand-in for the vendor's presentation service (api/v1 shares and media) that 009's PresentationClient calls to
+// Stand-in for the vendor's presentation service (api/v1 shares and media) that ObsaDex.CloudServices.Api's PresentationClient calls to
 // publish a video: a share is made for a title (201), later pointed at the stored media file with its privacy
 // (PATCH, 204), read and deleted; the media of a stored file carries its title, description and the ids of its
 // poster, sprites and xmp files. A share's hash is new for each share and its URL is <server>/watch/<hash>.

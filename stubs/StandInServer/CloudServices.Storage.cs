@@ -1,4 +1,4 @@
-// Stand-in for the vendor's storage service (v6/files) that 009's storage API and StorageClient call: a file is
+// Stand-in for the vendor's storage service (v6/files) that ObsaDex.CloudServices.Api's storage API and StorageClient call: a file is
 // made empty, its chunks are PUT (multipart form data) and then completed, which joins them (409 with
 // missingChunks names the chunks still missing or of the wrong size). Files can also be copied, made from a URL
 // (fetched at once; the stand-in's own content URLs are read from memory) or from a destination's publish (the

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's user services that 009 calls: the instance information, the presentation
+// Stand-in for the vendor's user services that ObsaDex.CloudServices.Api calls: the instance information, the presentation
 // service's users and groups (api/v1/user, api/v1/group; a user's videos are the shares the user made) and the
 // profile service (api/v1/profiles: named profiles of key/value pairs per user; a known user's "default" profile
 // holds the account's _email, _isActivated and displayName). There is one group, "stand-in-group", owned by

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's web project service (v2/projects) that 009's WebAssemblyApi and ProjectFactory call:
+// Stand-in for the vendor's web project service (v2/projects) that ObsaDex.CloudServices.Api's WebAssemblyApi and ProjectFactory call:
 // projects made from project file data (kept as a stored file, whose id is the project's ProjectFileId) or from
 // raw sources, read, listed with an OData query ($filter of `Field eq 'value'` clauses joined by `and`, $top),
 // updated (If-Match: the project's current ETag or `*`; another ETag is refused with 409), retitled and deleted

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's cloud services that 009 calls. This file holds the sign-in service (STS): the OAuth
+// Stand-in for the vendor's cloud services that ObsaDex.CloudServices.Api calls. This file holds the sign-in service (STS): the OAuth
 // token endpoint, SignInToken and Validate, issuing and checking its own tokens; it keeps everything in memory.
 //
 // How to add routes: write another file CloudServices.<Area>.cs holding `public partial class CloudServices`

@@ -1,4 +1,4 @@
-// Stand-in for the screencast REST service that 011 (ObsaDex.Screencast.Net.Rest's RestCall) calls.
+// Stand-in for the screencast REST service that ObsaDex.Screencast.Net.Rest's RestCall calls.
 // POST /screencast/api/<method> as a URL-encoded form or multipart form data; answers XML: <rsp stat="ok">...</rsp>,
 // or <rsp stat="fail"><err>why</err></rsp> with a 4xx status. Every call needs the known apiKey and either a
 // callSignature (SHA1 of the secret followed by each sorted key and its URL-encoded value, fileData left out) or a

@@ -1,4 +1,4 @@
-// Stand-in for the update-downloads server that 010 (MeldaLia's FileDownload) fetches installers from.
+// Stand-in for the update-downloads server that MeldaLia's FileDownload fetches installers from.
 // Files are kept in memory: PUT /downloads/<name> (or Files[name] = bytes) stores one, GET /downloads/<name>
 // serves it with its Content-Length, and a Range header (bytes=from- or bytes=from-to) gets a 206 with that part.
 using System;

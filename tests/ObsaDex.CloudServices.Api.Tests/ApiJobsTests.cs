@@ -22,7 +22,7 @@ using static ObsaDex.CloudServices.Api.Tests.StandInAccount;
 
 namespace ObsaDex.CloudServices.Api.Tests
 {
-	/// <summary>The public API classes of 009, each job end to end against the cloud stand-in.</summary>
+	/// <summary>The public API classes of ObsaDex.CloudServices.Api, each job end to end against the cloud stand-in.</summary>
 	public class ApiJobsTests
 	{
 		/// <summary>Stores a file through the storage API, as an upload does.</summary>
